@@ -46,6 +46,17 @@ namespace TordeZo.RoomAcoustics.Core
         };
 
         /// <summary>
+        /// A calculated series of the given type; its name is the type's name unless one is
+        /// given (noise curves). Only a summary series is drawn in the results chart.
+        /// </summary>
+        internal Calculation(CalculationType type, Block block, string unit, double[] vals, Mapping mapping, bool isSummary = false, string name = null)
+            : base(name ?? CalculationNames[type], mapping, block, unit, vals)
+        {
+            ShowInResultsChart = isSummary;
+            Init(type);
+        }
+
+        /// <summary>
         /// Tolerance and NoiseCurve keep the default title and line style.
         /// </summary>
         private void Init(CalculationType type)

@@ -838,10 +838,10 @@ namespace TordeZo.RoomAcoustics.Core
 			// In third-octave mode the grid falls on indices 1, 4, 7 and so on, which is every
 			// third band starting at 1. The same 3 * k + 1 mapping links octave k to its
 			// third-octave index in SetTolerances and ForceNaNForUnTableValues.
-			var gridlines = Settings.Resolution == Resolution.ThirdOctave ?
+			var gridlines = Settings.Resolution == Resolution.OneThirdOctave ?
 				new double[] { 1, 4, 7, 10, 13, 16, 19, 22, 25, 28, 31, 34 } :
 				new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 };
-			var xLabels = Settings.Resolution == Resolution.ThirdOctave ? Const.XLabelsWithHoles : Const.RtaOctaves;
+			var xLabels = Settings.Resolution == Resolution.OneThirdOctave ? Const.XLabelsWithHoles : Const.RtaOctaves;
 
 			var categoryAxisX = new CategoryAxis
 			{
@@ -1213,7 +1213,7 @@ namespace TordeZo.RoomAcoustics.Core
 		/// </summary>
 		public void FilterXAxisLabelsResultChart(double targetWidth)
 		{
-			var xLabels = new List<string>(Settings.Resolution == Resolution.ThirdOctave ? Const.XLabelsWithHoles : Const.RtaOctaves);
+			var xLabels = new List<string>(Settings.Resolution == Resolution.OneThirdOctave ? Const.XLabelsWithHoles : Const.RtaOctaves);
 			// By if print dimension is low compared, remove labels
 			if (targetWidth < 600)
 			{
@@ -1604,13 +1604,13 @@ namespace TordeZo.RoomAcoustics.Core
 				ResultsChart.PlotView.InvalidatePlot(true);
 
 			DataTable.Clear();
-			var octaveFrequencies = Settings.Resolution == Resolution.ThirdOctave ? Const.Frequencies : Const.OctaveFrequencies;
+			var octaveFrequencies = Settings.Resolution == Resolution.OneThirdOctave ? Const.Frequencies : Const.OctaveFrequencies;
 			for (var i = Settings.MinFrequencyIndex; i <= Settings.MaxFrequencyIndex; i++)
 			{
 				// A separator follows every third-octave band with index 3 * k + 2, the last band
 				// of an octave group. In octave mode there is a single separator after the last
 				// band.
-				var separate = Settings.Resolution == Resolution.ThirdOctave && i % 3 == 2 || Settings.Resolution == Resolution.OneOctave && i == Settings.MaxFrequencyIndex;
+				var separate = Settings.Resolution == Resolution.OneThirdOctave && i % 3 == 2 || Settings.Resolution == Resolution.OneOctave && i == Settings.MaxFrequencyIndex;
 				DataTable.Add(new FrequencyValue(octaveFrequencies[i], _results.Results[0]?.Data[i], _results.Results[1]?.Data[i], _results.Results[2]?.Data[i], _results.Results[3]?.Data[i], separate));
 			}
 
@@ -1951,7 +1951,7 @@ namespace TordeZo.RoomAcoustics.Core
 			if (includeHeader)
 			{
 				sb.Append($"{Resources.Text_Frequency}\t\t\tHz\t");
-				var octaveFrequencies = Settings.Resolution == Resolution.ThirdOctave ? Const.Frequencies : Const.OctaveFrequencies;
+				var octaveFrequencies = Settings.Resolution == Resolution.OneThirdOctave ? Const.Frequencies : Const.OctaveFrequencies;
 				sb.AppendLine(string.Join("\t", octaveFrequencies.Where(IsFrequencyInRange)));
 			}
 
@@ -1961,7 +1961,7 @@ namespace TordeZo.RoomAcoustics.Core
 					sb.Append($"{item.GetTitle("\t")}\t{RtaLevelText}\t{item.Unit}\t");
 				// Values are filtered by array index against the project frequency range, so
 				// columns line up with the header at 1852.
-				var dataCollection = item.Data.Where(IsValueInRange).Select(x => Groups.GarraTo(x, item.Unit));
+				var dataCollection = item.Data.Where(IsValueInRange).Select(x => x.ToNtiString(item.Unit));
 
 				sb.AppendLine(string.Join("\t", dataCollection));
 			}
@@ -2346,7 +2346,7 @@ namespace TordeZo.RoomAcoustics.Core
 
 			// Octave data cannot be split into thirds. Third-octave data in an octave project is
 			// merged down at 2226.
-			if (model.Settings.Resolution == Resolution.OneOctave && Settings.Resolution == Resolution.ThirdOctave)
+			if (model.Settings.Resolution == Resolution.OneOctave && Settings.Resolution == Resolution.OneThirdOctave)
 			{
 				throw new Exception(string.Format(Resources.Error_Parser_CannotImportOctaveFileIntoGraterOctaveProject, 1, 3));
 			}
@@ -2378,7 +2378,7 @@ namespace TordeZo.RoomAcoustics.Core
 				}
 
 				// File saved with third octave resolution
-				if (model.Settings.Resolution == Resolution.ThirdOctave && Settings.Resolution == Resolution.OneOctave)
+				if (model.Settings.Resolution == Resolution.OneThirdOctave && Settings.Resolution == Resolution.OneOctave)
 				{
 					var octaveData = new double[12];
 					for (var octaveIndex = 0; octaveIndex < 12; octaveIndex++)
@@ -2406,7 +2406,7 @@ namespace TordeZo.RoomAcoustics.Core
 				// A block group not assignable under the current standard and prediction basis
 				// falls back to NA, position 0.
 				if (Blocks.Assignable.All(x => x.Group != newMeasurement.Block.Group))
-					newMeasurement.Block = new Block(Group.NA, 0);
+					newMeasurement.Block = new Block(Group.Unspecified, 0);
 				Measurements.Add(newMeasurement);
 				// Only measurements matching the project's function are charted and returned.
 				if (newMeasurement.IsRt60 && HasRt60)
@@ -2495,7 +2495,7 @@ namespace TordeZo.RoomAcoustics.Core
 
 			// The handlers are off while cells are written, so Calculate runs once at the end
 			// instead of once per cell.
-			if (Settings.Resolution == Resolution.ThirdOctave)
+			if (Settings.Resolution == Resolution.OneThirdOctave)
 			{
 				for (var index = 0; index < Const.Frequencies.Count; index++)
 				{

@@ -74,7 +74,7 @@ namespace TordeZo.RoomAcoustics.Core
             _locationFileInfo = path;
             // A one-third-octave project keeps 3 rows per octave and any other resolution keeps 1.
             // _numRows is then 36 or 12, and every data array has exactly that length.
-            _partition = resolution == Resolution.OneThird ? 3 : 1;
+            _partition = resolution == Resolution.OneThirdOctave ? 3 : 1;
             _numRows = 12 * _partition;
             _weighting = weighting;
             _level = level;
@@ -478,7 +478,7 @@ namespace TordeZo.RoomAcoustics.Core
 
             // Noise-curve reports are imported only when LAeq is selected, and their levels are
             // treated as Z weighted.
-            if (_level != Level.LAeq) throw new InvalidDataException(string.Format(errorParserNotFound, _level));
+            if (_level != Level.Leq) throw new InvalidDataException(string.Format(errorParserNotFound, _level));
 
             _levelDecayStr = "LZeq";
 
@@ -520,7 +520,7 @@ namespace TordeZo.RoomAcoustics.Core
             // Parse levels header
             if (string.IsNullOrEmpty(stream.ReadLine())) throw new InvalidDataException(string.Format(errorParserNotFound, "RTA Headers"));
 
-            if (_level != Level.LAeq) throw new InvalidDataException(string.Format(errorParserNotFound, _level));
+            if (_level != Level.Leq) throw new InvalidDataException(string.Format(errorParserNotFound, _level));
 
             _levelDecayStr = "LZeq";
 

@@ -369,7 +369,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>Sum0 &lt; Geometry &lt; SumS0</summary>
         private bool ValidateWhenInsignificantImpurities(int i, bool addWarnings, RoomGeometry geometry, double closedArea, Dictionary<Locations, double> differencedAreas, List<SoundAbsorptionObject> soundAbsorption, IGrouping<Locations, SoundAbsorptionObject>[] groupAbsorption)
         {
-            if (geometry == RoomGeometry.Plane)
+            if (geometry == RoomGeometry.Legacy)
             {
                 // Positive and negative surfaces are checked separately, each against the closed
                 // area with a 0.001 tolerance, so added and subtracted areas cannot offset each
@@ -400,7 +400,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>Geometry = Sum0 &lt; SumS0</summary>
         private bool ValidateWhenSignificantImpurities(int i, bool addWarnings, RoomGeometry geometry, double closedArea, Dictionary<Locations, double> differencedAreas, List<SoundAbsorptionObject> soundAbsorption, IGrouping<Locations, SoundAbsorptionObject>[] groupAbsorption)
         {
-            if (geometry == RoomGeometry.Plane)
+            if (geometry == RoomGeometry.Legacy)
             {
                 double sum = soundAbsorption.Where(x => !double.IsNaN(x[i])).Sum(x => x.Surface);
                 // A sum below 0.001 means no usable material area at all for this band, so

@@ -58,8 +58,8 @@ namespace TordeZo.RoomAcoustics.Core
             _nE = nH;
             _formula = fo;
             _t1 = pB == PredBasedOn.Measurement;
-            _t1Meas = EnabledMeasurements(Property.Group.T1);
-            _t2Meas = EnabledMeasurements(Property.Group.T2);
+            _t1Meas = EnabledMeasurements(Group.T1);
+            _t2Meas = EnabledMeasurements(Group.T2);
         }
 
         protected override bool EnoughData()
@@ -67,7 +67,7 @@ namespace TordeZo.RoomAcoustics.Core
             if (!_t1) return true;
             if (Measurements.Count == 0) return false;
             if (_t1Meas.Count == 0)
-                MissingForPred = new Block(Property.Group.T1, 0);
+                MissingForPred = new Block(Group.T1, 0);
             return _t1Meas.Count > 0 || _t2Meas.Count > 0;
         }
 
@@ -160,13 +160,13 @@ namespace TordeZo.RoomAcoustics.Core
                 case Rt60Result.ReverberationTime:
                     Results.Add(AvgT1 == null
                         ? null
-                        : new Calculation(CalculationType.RT60, new Block(Property.Group.T1, 0), "s", AvgT1, Mapping));
+                        : new Calculation(CalculationType.RT60, new Block(Group.T1, 0), "s", AvgT1, Mapping, true));
                     Results.Add(Pred == null
                         ? null
-                        : new Calculation(CalculationType.RT60, new Block(Property.Group.Pred, 0), "s", Pred, Mapping));
+                        : new Calculation(CalculationType.RT60, new Block(Group.Pred, 0), "s", Pred, Mapping, true));
                     Results.Add(AvgT2 == null
                         ? null
-                        : new Calculation(CalculationType.RT60, new Block(Property.Group.T2, 0), "s", AvgT2, Mapping));
+                        : new Calculation(CalculationType.RT60, new Block(Group.T2, 0), "s", AvgT2, Mapping, true));
                     Results.Add(null);
                     break;
                 case Rt60Result.SplChange:
@@ -193,13 +193,13 @@ namespace TordeZo.RoomAcoustics.Core
                     // The single-value code below indexes it by position.
                     Results.Add(deltaSPL == null
                         ? null
-                        : new Calculation(CalculationType.DeltaSpl, new Block(Property.Group.Pred, 0), "dB", deltaSPL,
-                            Mapping));
+                        : new Calculation(CalculationType.DeltaSpl, new Block(Group.Pred, 0), "dB", deltaSPL,
+                            Mapping, true));
                     Results.Add(null);
                     Results.Add(deltaTS == null
                         ? null
-                        : new Calculation(CalculationType.DeltaSpl, new Block(Property.Group.T2, 0), "dB", deltaTS,
-                            Mapping));
+                        : new Calculation(CalculationType.DeltaSpl, new Block(Group.T2, 0), "dB", deltaTS,
+                            Mapping, true));
                     Results.Add(null);
                     break;
                 case Rt60Result.AVRatio:
@@ -210,16 +210,16 @@ namespace TordeZo.RoomAcoustics.Core
 
                     Results.Add(data1v == null
                         ? null
-                        : new Calculation(CalculationType.ADivV, new Block(Property.Group.T1, 0), "m²/m³", data1v,
-                            Mapping));
+                        : new Calculation(CalculationType.ADivV, new Block(Group.T1, 0), "m²/m³", data1v,
+                            Mapping, true));
                     Results.Add(data2v == null
                         ? null
-                        : new Calculation(CalculationType.ADivV, new Block(Property.Group.Pred, 0), "m²/m³", data2v,
-                            Mapping));
+                        : new Calculation(CalculationType.ADivV, new Block(Group.Pred, 0), "m²/m³", data2v,
+                            Mapping, true));
                     Results.Add(data3v == null
                         ? null
-                        : new Calculation(CalculationType.ADivV, new Block(Property.Group.T2, 0), "m²/m³", data3v,
-                            Mapping));
+                        : new Calculation(CalculationType.ADivV, new Block(Group.T2, 0), "m²/m³", data3v,
+                            Mapping, true));
                     Results.Add(null);
                     break;
                 case Rt60Result.AbsorptionCoefficient:
@@ -242,16 +242,16 @@ namespace TordeZo.RoomAcoustics.Core
 
                     Results.Add(data1 == null
                         ? null
-                        : new Calculation(CalculationType.AbsorptionCoefficient, new Block(Property.Group.T1, 0), "",
-                            data1, Mapping));
+                        : new Calculation(CalculationType.AbsorptionCoefficient, new Block(Group.T1, 0), "",
+                            data1, Mapping, true));
                     Results.Add(data2 == null
                         ? null
-                        : new Calculation(CalculationType.AbsorptionCoefficient, new Block(Property.Group.Pred, 0), "",
-                            data2, Mapping));
+                        : new Calculation(CalculationType.AbsorptionCoefficient, new Block(Group.Pred, 0), "",
+                            data2, Mapping, true));
                     Results.Add(data3 == null
                         ? null
-                        : new Calculation(CalculationType.AbsorptionCoefficient, new Block(Property.Group.T2, 0), "",
-                            data3, Mapping));
+                        : new Calculation(CalculationType.AbsorptionCoefficient, new Block(Group.T2, 0), "",
+                            data3, Mapping, true));
                     Results.Add(null);
                     break;
             }
@@ -310,18 +310,18 @@ namespace TordeZo.RoomAcoustics.Core
         {
             // Disabled measurements are still listed as children so that they appear under the
             // average.
-            List<Measurement> t1List = EvenDisabledMeasurements(Property.Group.T1);
+            List<Measurement> t1List = EvenDisabledMeasurements(Group.T1);
             if (!t1List.Any()) return;
-            Calculation t1Av = new Calculation(CalculationType.Average, new Block(Property.Group.T1, 0), "s", AvgT1, Mapping);
+            Calculation t1Av = new Calculation(CalculationType.Average, new Block(Group.T1, 0), "s", AvgT1, Mapping);
             Calculations.Add(t1Av);
             t1Av.Children.AddRange(t1List);
         }
 
         protected void GetT2Calculations()
         {
-            List<Measurement> t2List = EvenDisabledMeasurements(Property.Group.T2);
+            List<Measurement> t2List = EvenDisabledMeasurements(Group.T2);
             if (!t2List.Any()) return;
-            Calculation t2Av = new Calculation(CalculationType.Average, new Block(Property.Group.T2, 0), "s", AvgT2, Mapping);
+            Calculation t2Av = new Calculation(CalculationType.Average, new Block(Group.T2, 0), "s", AvgT2, Mapping);
             Calculations.Add(t2Av);
             t2Av.Children.AddRange(t2List);
         }

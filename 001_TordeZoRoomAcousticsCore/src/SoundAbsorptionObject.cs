@@ -459,8 +459,17 @@ namespace TordeZo.RoomAcoustics.Core
         public Locations Location
         {
             get { return this.location; }
-            set { this.SetProperty(ref this.location, value); }
+            set
+            {
+                if (this.SetProperty(ref this.location, value))
+                    this.OnPropertyChanged(nameof(Group));
+            }
         }
+
+        /// <summary>
+        /// The list of materials is grouped by location
+        /// </summary>
+        public Locations Group => this.location;
 
         /// <summary>
         /// Hersteller
