@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using OxyPlot;
 
 namespace TordeZo.RoomAcoustics.Core
@@ -57,7 +58,9 @@ namespace TordeZo.RoomAcoustics.Core
         public Block(bool isRt60, string filename, Mapping mapping)
         {
             var groups = isRt60 ? new[] { Group.T1, Group.T2 } : new[] { Group.L1, Group.L2 };
-            Group = groups.FirstOrDefault(g => !string.IsNullOrEmpty(mapping.GetNickname(g)) && filename != null && filename.Contains(mapping.GetNickname(g)));
+            // The nickname must stand as a word of its own, so "T2" is not found in "T20".
+            Group = groups.FirstOrDefault(g => !string.IsNullOrEmpty(mapping.GetNickname(g)) && filename != null
+                && Regex.IsMatch(filename, $"(?<![A-Za-z0-9]){Regex.Escape(mapping.GetNickname(g))}(?![A-Za-z0-9])"));
         }
 
         public string GetName(Mapping mapping)

@@ -141,7 +141,7 @@ namespace TordeZo.RoomAcoustics.Core
             // number and date parse depends on this guess.
             cultureEn.NumberFormat.NumberDecimalSeparator = fileInfoData["Mic Sensitivity"].Contains(".") ? "." : ",";
 
-            // Drops the leading "L" of the level name, so LAeq becomes "Aeq" and matches column
+            // Drops the leading "L" of the level name, so Leq becomes "eq" and matches column
             // headers such as "LAeq" whatever their weighting letter.
             _levelStr = _level.ToString().Substring(1);
 
@@ -632,9 +632,11 @@ namespace TordeZo.RoomAcoustics.Core
 
             if (string.IsNullOrEmpty(line)) throw new InvalidDataException(string.Format(errorParserNotFound, "RT Correltn"));
 
-            // Takes the first enabled method in header order, compared case-insensitively because
-            // both sides are upper-cased. Only that one method is read for every row.
-            var method = line.Split('\t').Skip(START_INDEX_RT60_XL3).Distinct().Select(x => x.Trim().ToUpperInvariant()).FirstOrDefault(_enabledRt60Methods.Contains);
+            // Each band holds two cells. The first enabled method among the two headers of a band
+            // is read, compared case-insensitively because both sides are upper-cased, from its
+            // own cell in every band.
+            var bandHeaders = line.Split('\t').Skip(START_INDEX_RT60_XL2).Take(2).Select(x => x.Trim().ToUpperInvariant()).ToList();
+            var method = bandHeaders.FirstOrDefault(_enabledRt60Methods.Contains);
 
             if (method == null) throw new InvalidDataException(string.Format(errorParserNotFound, string.Join(" ,", _enabledRt60Methods)));
 
@@ -657,7 +659,7 @@ namespace TordeZo.RoomAcoustics.Core
                 var measurementPosition = " " + items[1];
                 // Rows below 3 * _partition and from 11 * _partition upward stay NaN. In an octave
                 // project only rows 3 to 10 are filled.
-                var data = ParseLineList(items, START_INDEX_RT60_XL2, 0, 2, 3 * _partition, 11 * _partition);
+                var data = ParseLineList(items, START_INDEX_RT60_XL2, bandHeaders.IndexOf(method), 2, 3 * _partition, 11 * _partition);
                 // Insert(0) stores the decays in reverse of file order, so the last row read ends
                 // up first.
                 parsedMeasurementList.Insert(0, new ParsedMeasurement(
@@ -692,10 +694,9 @@ namespace TordeZo.RoomAcoustics.Core
 
             if (string.IsNullOrEmpty(line)) throw new InvalidDataException(string.Format(errorParserNotFound, "RT Headers"));
 
-            // Column order in methodsList fixes each method's offset inside a band. It must come
-            // from the header before Distinct changes anything else, because IndexOf at line 659
-            // relies on it.
-            var methodsList = line.Split('\t').Skip(START_INDEX_RT60_XL3).Distinct().Select(x => x.Trim().ToUpperInvariant()).ToList();
+            // Column order in methodsList fixes each method's offset inside a band, which IndexOf
+            // below relies on. Cells are trimmed before Distinct, so padding makes no extra method.
+            var methodsList = line.Split('\t').Skip(START_INDEX_RT60_XL3).Select(x => x.Trim().ToUpperInvariant()).Distinct().ToList();
             var methodsToParse = methodsList.Intersect(_enabledRt60Methods).ToList();
 
             if (!methodsToParse.Any()) throw new InvalidDataException(string.Format(errorParserNotFound, string.Join(" ,", _enabledRt60Methods)));

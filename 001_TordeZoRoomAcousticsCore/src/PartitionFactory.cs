@@ -50,9 +50,10 @@ namespace TordeZo.RoomAcoustics.Core
                 // Areas scale by the square: 100 ft² becomes about 9.29 m².
                 roomSurface *= Math.Pow(0.3048, 2);
                 height2 *= 0.3048;
-                length *= 0.3048;
-                width *= 0.3048;
-                height *= 0.3048;
+                // length, width and height carry the floor, wall and ceiling areas.
+                length *= Math.Pow(0.3048, 2);
+                width *= Math.Pow(0.3048, 2);
+                height *= Math.Pow(0.3048, 2);
                 specimenArea *= Math.Pow(0.3048, 2);
                 // A new list of copied objects is built so the caller's collection is not modified
                 // by the conversion.

@@ -26,7 +26,8 @@ namespace TordeZo.RoomAcoustics.Core.Tests
             var parser = new Parser(Path.GetFileName(path), settings.Resolution, Weightings.ToChar(settings.Weighting), settings.Level, settings.Rt60MethodEnabledList);
             using (var reader = new StreamReader(path))
                 parser.Parse(reader, true, viewModel.MeasurementFunction);
-            foreach (var measurement in parser.ParsedMeasurementList)
+            // As the import does, a measurement without any value is not added.
+            foreach (var measurement in parser.ParsedMeasurementList.Where(m => !m.Data.All(double.IsNaN)))
                 viewModel.AddMeasurement(measurement);
             viewModel.Calculate();
         }
