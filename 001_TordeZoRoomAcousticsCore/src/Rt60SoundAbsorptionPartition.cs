@@ -216,7 +216,9 @@ namespace TordeZo.RoomAcoustics.Core
             {
                 delta += 0.05;
             }
-            double alphaW = ClassicMarkPoints[19] - delta;
+            // Rounded to the 0.05 grid it lies on, so the class limits are not missed by the
+            // binary error of the repeated steps.
+            double alphaW = Math.Round(ClassicMarkPoints[19] - delta, 2);
 
             string value = $"α_{{w}} = {alphaW:0.00}";
             string points = string.Empty;

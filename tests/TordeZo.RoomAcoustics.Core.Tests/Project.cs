@@ -22,14 +22,34 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         internal static void Import(MainViewModel viewModel, string sample)
         {
             var path = Path.Combine(System.AppContext.BaseDirectory, "Samples", sample);
-            var settings = viewModel.Settings;
-            var parser = new Parser(Path.GetFileName(path), settings.Resolution, Weightings.ToChar(settings.Weighting), settings.Level, settings.Rt60MethodEnabledList);
             using (var reader = new StreamReader(path))
-                parser.Parse(reader, true, viewModel.MeasurementFunction);
+                Import(viewModel, sample, reader);
+        }
+
+        internal static void Import(MainViewModel viewModel, string name, TextReader reader)
+        {
+            var settings = viewModel.Settings;
+            var parser = new Parser(name, settings.Resolution, Weightings.ToChar(settings.Weighting), settings.Level, settings.Rt60MethodEnabledList);
+            parser.Parse(reader, true, viewModel.MeasurementFunction);
             // As the import does, a measurement without any value is not added.
             foreach (var measurement in parser.ParsedMeasurementList.Where(m => !m.Data.All(double.IsNaN)))
                 viewModel.AddMeasurement(measurement);
             viewModel.Calculate();
+        }
+
+        /// <summary>
+        /// An XL2 third-octave reverberation report of one decay: T20 per band from 50 Hz to 10 kHz.
+        /// </summary>
+        internal static TextReader Rt60ThirdOctaveReport(System.Func<int, double> t20)
+        {
+            var bands = Enumerable.Range(9, 24).ToList();
+            var sample = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Samples", "Xxxx_2024-03-05_RT60_000_Report.txt"));
+            var header = sample.Substring(0, sample.IndexOf("# RT60 Cycle Results")).Replace("1/1 Octave", "1/3 Octave");
+            var text = header + "# RT60 Cycle Results\n\tRT60 [s]\n\tBand [Hz]" + string.Concat(bands.Select(b => "\t" + Const.Frequencies[b] + "\t"))
+                + "\n\tMethod: T20\n\tCycle" + string.Concat(bands.Select(b => "\tT20\tCorreltn"))
+                + "\n\t" + string.Concat(bands.Select(b => "\t[s]\t[%]")) + "\n\t[#]\n\t1"
+                + string.Concat(bands.Select(b => "\t" + t20(b).ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture) + "\t0.99")) + "\n";
+            return new StringReader(text);
         }
 
         internal static void Assign(MainViewModel viewModel, Group group, System.Func<Measurement, bool> which = null)
