@@ -42,13 +42,13 @@ namespace TordeZo.RoomAcoustics.Core
         public static readonly double TenLog10E = 10 * Math.Log10(Math.E);
 
         /// <summary>
-        /// Exact base-2 mid-band frequency of a band with the given number of bands per octave,
-        /// counted so that 1 kHz is octave 7 and third-octave 22.
+        /// Exact base-ten mid-band frequency (IEC 61260-1, octave ratio 10^0.3) of a band with the
+        /// given number of bands per octave, counted so that 1 kHz is octave 7 and third-octave 22.
         /// </summary>
         public static double ExactMidBandFreq(int index, int bandsPerOctave)
         {
             var index1K = 7 * bandsPerOctave + (bandsPerOctave - 1) / 2;
-            return 1000 * Math.Pow(2, (double)(index - index1K) / bandsPerOctave);
+            return 1000 * Math.Pow(10, 0.3 * (index - index1K) / bandsPerOctave);
         }
     }
 }

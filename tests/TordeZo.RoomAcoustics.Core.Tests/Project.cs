@@ -2,6 +2,9 @@ using System.IO;
 using System.Linq;
 using TordeZo.RoomAcoustics.Core;
 
+// The core keeps the assignable blocks in a static list, as the program has one project at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TordeZo.RoomAcoustics.Core.Tests
 {
     /// <summary>
@@ -50,6 +53,17 @@ namespace TordeZo.RoomAcoustics.Core.Tests
                 + "\n\t" + string.Concat(bands.Select(b => "\t[s]\t[%]")) + "\n\t[#]\n\t1"
                 + string.Concat(bands.Select(b => "\t" + t20(b).ToString("0.0000", System.Globalization.CultureInfo.InvariantCulture) + "\t0.99")) + "\n";
             return new StringReader(text);
+        }
+
+        /// <summary>
+        /// An XL2 third-octave spectrum report of one position: LZeq per band, no value where NaN.
+        /// </summary>
+        internal static TextReader RtaThirdOctaveReport(System.Func<int, double> lzeq)
+        {
+            var lines = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Samples", "Xxxx_2024-03-05_SLM_002_RTA_3rd_Report.txt"));
+            var index = System.Array.FindIndex(lines, l => l.StartsWith("\tLZeq"));
+            lines[index] = "\tLZeq     " + string.Concat(Enumerable.Range(0, 36).Select(b => "\t" + (double.IsNaN(lzeq(b)) ? "-.-" : lzeq(b).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture))));
+            return new StringReader(string.Join("\n", lines));
         }
 
         internal static void Assign(MainViewModel viewModel, Group group, System.Func<Measurement, bool> which = null)
