@@ -476,7 +476,7 @@ namespace TordeZo.RoomAcoustics.Core
             // Parse levels header
             if (string.IsNullOrEmpty(stream.ReadLine())) throw new InvalidDataException(string.Format(errorParserNotFound, "RTA Headers"));
 
-            // Noise-curve reports are imported only when LAeq is selected, and their levels are
+            // Noise-curve reports are imported only when Leq is selected, and their levels are
             // treated as Z weighted.
             if (_level != Level.Leq) throw new InvalidDataException(string.Format(errorParserNotFound, _level));
 

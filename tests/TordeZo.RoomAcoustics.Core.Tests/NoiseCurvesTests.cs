@@ -1,0 +1,63 @@
+using System.IO;
+using System.Linq;
+using TordeZo.RoomAcoustics.Core;
+using Xunit;
+
+namespace TordeZo.RoomAcoustics.Core.Tests
+{
+    public class NoiseCurvesTests
+    {
+        private const string Octave = "Xxxx_2024-03-05_SLM_001_RTA_Oct_Report.txt";
+
+        /// <summary>
+        /// Position P1 of the octave sample as L1: 55 / 70 / 66 / 60 / 60 / 57 / 54 / 50 dB at
+        /// 63 Hz … 8 kHz.
+        /// </summary>
+        private static MainViewModel Rated(StandardFamily family, TextReader report = null)
+        {
+            var viewModel = Project.New(family);
+            if (report == null)
+                Project.Import(viewModel, Octave);
+            else
+                Project.Import(viewModel, Octave, report);
+            Project.Assign(viewModel, Group.L1, m => m.Name.EndsWith("P1 Seat A"));
+            return viewModel;
+        }
+
+        private static string Rating(MainViewModel viewModel) => viewModel.RatingValues.Single().Lines.Single().Value;
+
+        [Fact]
+        public void NrRatingIsTheHighestCurveTouched()
+        {
+            var viewModel = Rated(StandardFamily.RtaIsoR1996);
+
+            Assert.Equal(new[] { RtaResult.None, RtaResult.Corr }, viewModel.RtaResults);
+            Assert.True(viewModel.IsValid, viewModel.Message);
+            // 1 kHz: (60 − 0) / 1.000 = NR 60; 250 Hz: (66 − 12) / 0.93 = 58.1
+            Assert.Equal("NR 60", Rating(viewModel));
+            Assert.Equal(11, viewModel.ResultsChart.Annotations.OfType<OxyPlot.Annotations.TextAnnotation>().Count());
+            Assert.Contains(viewModel.ResultsChart.Annotations.OfType<OxyPlot.Annotations.TextAnnotation>(), a => a.Text == "NR 60" && a.TextPosition.Y == -8.0 + 1.03 * 60);
+        }
+
+        [Fact]
+        public void NcRatingInterpolatesBetweenTheTabulatedCurves()
+        {
+            var viewModel = Rated(StandardFamily.RtaAnsiAsaNc);
+
+            // 250 Hz: 66 dB between NC-55 (62) and NC-60 (67) gives 59, as does 1 kHz: 60 dB between 56 and 61
+            Assert.Equal("NC 59", Rating(viewModel));
+        }
+
+        [Fact]
+        public void BandWithoutLevelIsLeftOutOfTheRating()
+        {
+            var text = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Samples", Octave))
+                .Replace("\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0\t45.0\t", "\t70.0\t66.0\t60.0\t-.-\t50.0\t45.0\t40.0\t35.0\t");
+            var viewModel = Rated(StandardFamily.RtaIsoR1996, new StringReader(text));
+
+            Assert.True(double.IsNaN(viewModel.Results[0].Data[7]));
+            // Without 1 kHz the 250 Hz band governs: (66 − 12) / 0.93 = 58.1
+            Assert.Equal("NR 59", Rating(viewModel));
+        }
+    }
+}
