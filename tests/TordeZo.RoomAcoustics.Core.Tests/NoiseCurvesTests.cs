@@ -26,17 +26,31 @@ namespace TordeZo.RoomAcoustics.Core.Tests
 
         private static string Rating(MainViewModel viewModel) => viewModel.RatingValues.Single().Lines.Single().Value;
 
+        /// <summary>
+        /// An XL2 noise-curves report (NR) of the same spectrum, 31.5 Hz … 8 kHz.
+        /// </summary>
+        private static TextReader NoiseCurvesReport()
+        {
+            var lines = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Samples", Octave)).TakeWhile(l => !l.StartsWith("# RTA Results"));
+            var header = string.Join("\n", lines).Replace("XL2 Sound Level Meter RTA Reporting", "XL2 Noise Curves Reporting").Replace("\tAppend mode:    \tON", "\tStandard:\tNoise Rating (ISO 1996)\n\tAppend mode:\tOFF");
+            return new StringReader(header + "\n# Noise Curves Results\n\tBand [Hz]\t31.5\t63\t125\t250\t500\t1000\t2000\t4000\t8000\n\tStart\tStop\tNR\tLZeq\n\t[dB]\n"
+                + "\t2024-03-05\t11:00:00\t2024-03-05\t11:01:00\t60\t\t\t50.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0\n");
+        }
+
         [Fact]
         public void NrRatingIsTheHighestCurveTouched()
         {
-            var viewModel = Rated(StandardFamily.RtaIsoR1996);
+            var viewModel = Project.New(StandardFamily.RtaIsoR1996);
+            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport());
 
             Assert.Equal(new[] { RtaResult.None, RtaResult.Corr }, viewModel.RtaResults);
+            Assert.Equal("LZeq", viewModel.Measurements.Single().Level);
             Assert.True(viewModel.IsValid, viewModel.Message);
             // 1 kHz: (60 − 0) / 1.000 = NR 60; 250 Hz: (66 − 12) / 0.93 = 58.1
             Assert.Equal("NR 60", Rating(viewModel));
-            Assert.Equal(11, viewModel.ResultsChart.Annotations.OfType<OxyPlot.Annotations.TextAnnotation>().Count());
-            Assert.Contains(viewModel.ResultsChart.Annotations.OfType<OxyPlot.Annotations.TextAnnotation>(), a => a.Text == "NR 60" && a.TextPosition.Y == -8.0 + 1.03 * 60);
+            var labels = viewModel.ResultsChart.Annotations.OfType<OxyPlot.Annotations.TextAnnotation>().ToList();
+            Assert.Equal(11, labels.Count);
+            Assert.Contains(labels, a => a.Text == "NR 60" && a.TextPosition.Y == -8.0 + 1.03 * 60);
         }
 
         [Fact]
