@@ -173,7 +173,7 @@ namespace TordeZo.RoomAcoustics
                                                                                            var mainView = MainViewModel.View;
                                                                                            if (mainView != Core.MainView.Measurements)
                                                                                            {
-                                                                                               if (mainView == Core.MainView.Calculation || mainView == Core.MainView.Result)
+                                                                                               if (mainView == Core.MainView.Calculations || mainView == Core.MainView.Results)
                                                                                                {
                                                                                                    e.CanExecute = false;
                                                                                                }
@@ -194,7 +194,7 @@ namespace TordeZo.RoomAcoustics
                     case Core.MainView.Measurements:
                         MeasurementListBox.UnselectAll();
                         break;
-                    case Core.MainView.Calculation:
+                    case Core.MainView.Calculations:
                         CalculationListBox.UnselectAll();
                         break;
                 }
@@ -211,10 +211,10 @@ namespace TordeZo.RoomAcoustics
                     case Core.MainView.Measurements:
                         e.CanExecute = MeasurementListBox.SelectedItems.Count > 0;
                         break;
-                    case Core.MainView.Calculation:
+                    case Core.MainView.Calculations:
                         e.CanExecute = CalculationListBox.SelectedItems.Count > 0;
                         break;
-                    case Core.MainView.Result:
+                    case Core.MainView.Results:
                         e.CanExecute = false;
                         break;
                 }
@@ -843,7 +843,7 @@ namespace TordeZo.RoomAcoustics
             {
                 Owner = System.Windows.Window.GetWindow(this),
                 DataContext = measurement,
-                OneOctave = MainViewModel.Settings.Resolution == Resolution.OctaveBand
+                OneOctave = MainViewModel.Settings.Resolution == Resolution.OneOctave
             };
             w.Loaded += (o, args) => w.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
             if (w.ShowDialog() == true)
@@ -1143,10 +1143,10 @@ namespace TordeZo.RoomAcoustics
                 case Core.MainView.Measurements:
                     MeasurementListBox.Focus();
                     break;
-                case Core.MainView.Calculation:
+                case Core.MainView.Calculations:
                     CalculationListBox.Focus();
                     break;
-                case Core.MainView.Result:
+                case Core.MainView.Results:
                     imageButton.Focus();
                     break;
             }
@@ -1169,14 +1169,14 @@ namespace TordeZo.RoomAcoustics
                             MeasurementListBox.Focus();
                         }));
                         break;
-                    case Core.MainView.Calculation:
+                    case Core.MainView.Calculations:
                         CalculationsPlotView.InvalidatePlot();
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Input, (Action)(() =>
                         {
                             CalculationListBox.Focus();
                         }));
                         break;
-                    case Core.MainView.Result:
+                    case Core.MainView.Results:
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Input, (Action)(() =>
                         {
                             ResultPlotView.InvalidatePlot();
@@ -1305,7 +1305,7 @@ namespace TordeZo.RoomAcoustics
                 Owner = System.Windows.Window.GetWindow(this),
                 DataContext = nop,
                 Title = isNew ? Properties.Resources.Text_AddMaterial : Properties.Resources.Text_EditMaterial,
-                OneOctave = MainViewModel.Settings.Resolution == Resolution.OctaveBand
+                OneOctave = MainViewModel.Settings.Resolution == Resolution.OneOctave
             };
             w.btnOk.Click += delegate
             {
@@ -1359,7 +1359,7 @@ namespace TordeZo.RoomAcoustics
 
         private void SearchMaterial_Click(object sender, RoutedEventArgs e)
         {
-            var win = new AbsorptionCoefficientsSearchWindow { Owner = System.Windows.Window.GetWindow(this), OneOctave = MainViewModel.Settings.Resolution == Resolution.OctaveBand };
+            var win = new AbsorptionCoefficientsSearchWindow { Owner = System.Windows.Window.GetWindow(this), OneOctave = MainViewModel.Settings.Resolution == Resolution.OneOctave };
             win.Loaded += delegate { win.nameTextBox.SelectAll(); win.nameTextBox.Focus(); };
             if (win.ShowDialog() != true) return;
 
@@ -1419,7 +1419,7 @@ namespace TordeZo.RoomAcoustics
             existing.Class = nop.Class;
             existing.Nrc = nop.Nrc;
             existing.Saa = nop.Saa;
-            if (MainViewModel.Settings.Resolution == Resolution.OctaveBand)
+            if (MainViewModel.Settings.Resolution == Resolution.OneOctave)
             {
                 for (int i = 0; i < 8; ++i)
                 {
@@ -1452,7 +1452,7 @@ namespace TordeZo.RoomAcoustics
                 Owner = System.Windows.Window.GetWindow(this),
                 DataContext = tso,
                 Title = Properties.Resources.Text_Tolerances,
-                OneOctave = MainViewModel.Settings.Resolution == Resolution.OctaveBand,
+                OneOctave = MainViewModel.Settings.Resolution == Resolution.OneOctave,
                 MinRow = MainViewModel.Settings.MinOctaveIndex,
                 MaxRow = MainViewModel.Settings.MaxOctaveIndex,
                 ResultType = MainViewModel.ResultType
@@ -1521,7 +1521,7 @@ namespace TordeZo.RoomAcoustics
                 list.Add(existing);
             }
 
-            if (MainViewModel.Settings.Resolution == Resolution.OctaveBand)
+            if (MainViewModel.Settings.Resolution == Resolution.OneOctave)
             {
                 // Only bands inside the current Min..Max octave range are written. Stored values
                 // outside the range stay as they were.
@@ -1566,7 +1566,7 @@ namespace TordeZo.RoomAcoustics
             contextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.Bottom;
             contextMenu.PlacementTarget = button;
             IEnumerable<ToleranceDefinitionObject> defs = Settings.Default.TolerancesCache.Where(x => x.ResultType == MainViewModel.ResultType);
-            if (MainViewModel.Settings.Resolution == Resolution.OctaveBand)
+            if (MainViewModel.Settings.Resolution == Resolution.OneOctave)
             {
                 // Definitions whose values at the current resolution are all NaN are left out of
                 // the menu.
@@ -1608,10 +1608,10 @@ namespace TordeZo.RoomAcoustics
             w.Title = string.Format(Properties.Resources.Text_MeasurementFunctionFrequencyRange, MeasurementFunctions.ToSingleValueHeader(MainViewModel.MeasurementFunction));
             w.Frequencies = MainViewModel.SingleValueFrequencies;
             // The frequency window works with indices counted from the first band it shows, so
-            // this offset is subtracted on the way in and added back on the way out. TR uses 0,
-            // FullBand uses 9, and any other resolution uses 3. For example, with FullBand a
+            // this offset is subtracted on the way in and added back on the way out. RTA uses 0,
+            // third octave uses 9, and octave uses 3. For example, in third octave a
             // stored index of 12 appears as 3.
-            var offset = MainViewModel.MeasurementFunction == MeasurementFunction.TR ? 0 : MainViewModel.Settings.Resolution == Resolution.FullBand ? 9 : 3;
+            var offset = MainViewModel.MeasurementFunction == MeasurementFunction.RTA ? 0 : MainViewModel.Settings.Resolution == Resolution.OneThirdOctave ? 9 : 3;
             w.Auto = MainViewModel.SingleValueAutoFrequencyRange;
             w.MinIndex = MainViewModel.SingleValueMinFrequencyIndex - offset;
             w.MaxIndex = MainViewModel.SingleValueMaxFrequencyIndex - offset;

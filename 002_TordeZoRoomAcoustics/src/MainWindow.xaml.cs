@@ -8,8 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using TordeZo.RoomAcoustics.Core.Projects;
-using TordeZo.RoomAcoustics.Layouts;
 using TordeZo.RoomAcoustics.UI;
 using TordeZo.RoomAcoustics.Properties;
 using TordeZo.RoomAcoustics.Reporting;

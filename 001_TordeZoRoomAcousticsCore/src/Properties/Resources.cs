@@ -496,6 +496,10 @@ namespace TordeZo.RoomAcoustics.Core.Properties
 
 		public static string Text_UsageType => ResourceManager.GetString("Text_UsageType", resourceCulture);
 
+		public static string Unit_Humidity => ResourceManager.GetString("Unit_Humidity", resourceCulture);
+
+		public static string Unit_Pressure => ResourceManager.GetString("Unit_Pressure", resourceCulture);
+
 		public static string Warning_AveragingDifferentMeasurementMethods => ResourceManager.GetString("Warning_AveragingDifferentMeasurementMethods", resourceCulture);
 
 		public static string Warning_MaterialsAreaBiggerThanArea => ResourceManager.GetString("Warning_MaterialsAreaBiggerThanArea", resourceCulture);

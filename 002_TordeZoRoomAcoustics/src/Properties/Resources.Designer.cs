@@ -1509,5 +1509,17 @@ namespace TordeZo.RoomAcoustics.Properties
                 return ResourceManager.GetString("Url_GetLicense", resourceCulture);
             }
         }
+
+        public static string PrintPreview_DialogSaveFile {
+            get {
+                return ResourceManager.GetString("PrintPreview_DialogSaveFile", resourceCulture);
+            }
+        }
+
+        public static string Separator {
+            get {
+                return ResourceManager.GetString("Separator", resourceCulture);
+            }
+        }
     }
 }

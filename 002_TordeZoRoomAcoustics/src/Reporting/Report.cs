@@ -143,31 +143,31 @@ namespace TordeZo.RoomAcoustics.Reporting
             // Base 15 plus 18 per geometry row that the room-geometry section below will print for
             // this standard family. The counts must stay in step with that section.
             var heightGeometry = 15.0;
-            if (standardFamily == StandardFamily.ISO)
+            if (standardFamily == StandardFamily.Rt60Din18041)
             {
                 heightGeometry += 18 *
-                                  (dataContext.Settings.RoomGeometry == RoomGeometry.Shape
+                                  (dataContext.Settings.RoomGeometry == RoomGeometry.RectangularShape
                                       ? 1
                                       : 2);
             }
 
-            if (standardFamily == StandardFamily.ISO3evoare || standardFamily == StandardFamily.ISO3ev2)
+            if (standardFamily == StandardFamily.Rt60Iso3382 || standardFamily == StandardFamily.Rt60Iso33821)
             {
                 heightGeometry += 18 *
-                                  (dataContext.Settings.RoomGeometry == RoomGeometry.Volume
+                                  (dataContext.Settings.RoomGeometry == RoomGeometry.OpenShape
                                       ? 2
                                       : 1);
             }
 
-            if (standardFamily == StandardFamily.ASTM || standardFamily == StandardFamily.ASTM90)
+            if (standardFamily == StandardFamily.Rt60Asra37 || standardFamily == StandardFamily.Rt60OeNormB81153)
             {
                 heightGeometry += 18 *
-                                  (dataContext.Settings.RoomGeometry == RoomGeometry.Volume
+                                  (dataContext.Settings.RoomGeometry == RoomGeometry.OpenShape
                                       ? 2
                                       : 1);
             }
 
-            if (standardFamily == StandardFamily.NF_384 || standardFamily == StandardFamily.NF_396)
+            if (standardFamily == StandardFamily.Rt60Iso354 || standardFamily == StandardFamily.Rt60AstmC423)
             {
                 heightGeometry += 18 * 3;
             }
@@ -191,7 +191,7 @@ namespace TordeZo.RoomAcoustics.Reporting
             var singleValuesColumns = 1 + dataContext.Results.Count(t => t != null);
             var widthSingleValuesTable = 40 * singleValuesColumns + 15;
             // The chart sits beside the tables and is limited by the smaller page dimension, so
-            // the square chart that non-NF families get fits either orientation.
+            // the square chart that other families get fits either orientation.
             var chartWidth = GetChartWidth(standardFamily, dataContext.Settings.MinOctaveIndex,
                 Math.Min(_availableWidth, _availableHeight) - widthSingleValuesTable);
             var chartHeight = GetChartHeight(standardFamily, dataContext.Settings.MinOctaveIndex,
@@ -201,12 +201,12 @@ namespace TordeZo.RoomAcoustics.Reporting
             var heightRightTables =
                 Math.Max(heightOctaveBandsTable, chartHeight - 8) + 15;
 
-            // ASTMRating always prints 4 rating rows. EVOARA6 prints one per rating value once
+            // GB 50371 always prints 4 rating rows. GB 50526 prints one per rating value once
             // there are at least 3. Everything else prints 2. This must match the rows written in
             // the rating section.
-            var ratingRowsCount = standardFamily == StandardFamily.ASTMRating
+            var ratingRowsCount = standardFamily == StandardFamily.RtaGb50371
                 ? 4
-                : standardFamily == StandardFamily.EVOARA6 &&
+                : standardFamily == StandardFamily.RtaGb50526 &&
                   dataContext.RatingValues?.Count >= 3
                     ? dataContext.RatingValues.Count
                     : 2;
@@ -226,14 +226,14 @@ namespace TordeZo.RoomAcoustics.Reporting
             {
                 widthRatingTable = availableWidthMinusPadding / 2 - 3;
                 var image = dataContext.Image.ToBitmapImage(widthRatingTable);
-                // For reverberation with floor-area geometry (not NF_384), the geometry rows sit
+                // For reverberation with floor-area geometry (not ISO 354), the geometry rows sit
                 // beside the picture, so their height is added to the room the picture may use.
                 var imageHeightOffset = (Standards.GetMeasurementFunction(standardFamily) ==
-                                               MeasurementFunction.Reverberation && standardFamily !=
+                                               MeasurementFunction.RT60 && standardFamily !=
                                                StandardFamily
-                                                   .NF_384 &&
+                                                   .Rt60Iso354 &&
                                                dataContext.Settings.RoomGeometry ==
-                                               RoomGeometry.FloorArea)
+                                               RoomGeometry.Legacy)
                                               ? heightGeometry
                                               : 0;
                 var imageHeightAvailable = Math.Max(heightRatingTable, 0) + heightClient + heightEquipment +
@@ -299,10 +299,10 @@ namespace TordeZo.RoomAcoustics.Reporting
 
             #region Setting and Conditions
 
-            // The NF families always show two temperature rows, one per block name. They read
+            // The sound absorption families always show two temperature rows, one per block name. They read
             // Results[0] and Results[1] directly, so both must be non-null for these standards.
-            if (dataContext.StandardFamily == StandardFamily.NF_384 ||
-                standardFamily == StandardFamily.NF_396)
+            if (dataContext.StandardFamily == StandardFamily.Rt60Iso354 ||
+                standardFamily == StandardFamily.Rt60AstmC423)
             {
                 var fourthRow = new List<GridCell>
                 {
@@ -310,11 +310,11 @@ namespace TordeZo.RoomAcoustics.Reporting
                     CreateGridCellFromValue(
                         $"{dataContext.RoomVolume} {dataContext.VolumeUnit}", 90, TextAlignment.Left),
                     CreateGridCellFromResource(
-                        dataContext.Settings.SpecimenType == Core.SpecimenType.Objects
+                        dataContext.Settings.SpecimenType == Core.SpecimenType.SingleObject
                             ? Resources.Header_ObjectsNumber
                             : Resources.Header_SpecimenArea, 90),
                     CreateGridCellFromValue(
-                        dataContext.Settings.SpecimenType != Core.SpecimenType.Objects
+                        dataContext.Settings.SpecimenType != Core.SpecimenType.SingleObject
                             ? $"{dataContext.SpecimenArea} {dataContext.AreaUnit}"
                             : $"{dataContext.ObjectsNumber}", 90, TextAlignment.Left)
                 };
@@ -351,11 +351,11 @@ namespace TordeZo.RoomAcoustics.Reporting
                 };
                 AddGridRow(sixthRow);
             }
-            else if (dataContext.MeasurementFunction == MeasurementFunction.Reverberation)
+            else if (dataContext.MeasurementFunction == MeasurementFunction.RT60)
             {
                 switch (dataContext.Settings.RoomGeometry)
                 {
-                    case RoomGeometry.FloorArea:
+                    case RoomGeometry.Legacy:
                         var row1 = new List<GridCell>
                         {
                             CreateGridCellFromResource(Resources.Header_RoomVolume, 90),
@@ -367,7 +367,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         };
                         AddGridRow(row1);
 
-                        if (standardFamily == StandardFamily.ISO)
+                        if (standardFamily == StandardFamily.Rt60Din18041)
                         {
                             var row2 = new List<GridCell>
                             {
@@ -380,7 +380,7 @@ namespace TordeZo.RoomAcoustics.Reporting
 
                         break;
 
-                    case RoomGeometry.Shape:
+                    case RoomGeometry.RectangularShape:
                         // The extra 5 for the shape row is taken back right after it, so the
                         // following sections keep the height estimated for them.
                         _currentYPosition += 5;
@@ -400,8 +400,8 @@ namespace TordeZo.RoomAcoustics.Reporting
                         _currentYPosition -= 5;
                         break;
 
-                    case RoomGeometry.Volume:
-                        if (standardFamily == StandardFamily.ISO)
+                    case RoomGeometry.OpenShape:
+                        if (standardFamily == StandardFamily.Rt60Din18041)
                         {
                             var row1X = new List<GridCell>
                             {
@@ -566,10 +566,10 @@ namespace TordeZo.RoomAcoustics.Reporting
 
             if (dataContext.ExtendedDataTable.Count > 0)
             {
-                // Header and value use the same template. The non-ASTMExtended form has no {2}, so
-                // the empty third argument is ignored. ASTMExtended needs at least three extended
-                // entries, and the others need two.
-                var headerExtendedData = standardFamily == StandardFamily.ASTMExtended
+                // Header and value use the same template. The two-entry form has no {2}, so the
+                // empty third argument is ignored; the three-entry form is used where the partition
+                // gives three extended entries.
+                var headerExtendedData = dataContext.ExtendedDataTable.Count >= 3
                     ? @"{0} {1} (Box f) = {2}"
                     : @"{0}/{1} = {2}";
                 var extendedDataTable =
@@ -585,7 +585,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     var formattedValue = string.Format(headerExtendedData,
                         dataContext.ExtendedDataTable[0].Value,
                         dataContext.ExtendedDataTable[1].Value,
-                        standardFamily == StandardFamily.ASTMExtended ? dataContext.ExtendedDataTable[2].Value : string.Empty);
+                        dataContext.ExtendedDataTable.Count >= 3 ? dataContext.ExtendedDataTable[2].Value : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
                         Width = coulmnWidth,
@@ -599,7 +599,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     var formattedValue = string.Format(headerExtendedData,
                         dataContext.ExtendedDataTable[0].SecondValue,
                         dataContext.ExtendedDataTable[1].SecondValue,
-                        standardFamily == StandardFamily.ASTMExtended ? dataContext.ExtendedDataTable[2].SecondValue : string.Empty);
+                        dataContext.ExtendedDataTable.Count >= 3 ? dataContext.ExtendedDataTable[2].SecondValue : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
                         Width = coulmnWidth,
@@ -613,7 +613,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     var formattedValue = string.Format(headerExtendedData,
                         dataContext.ExtendedDataTable[0].ThirdValue,
                         dataContext.ExtendedDataTable[1].ThirdValue,
-                        standardFamily == StandardFamily.ASTMExtended ? dataContext.ExtendedDataTable[2].ThirdValue : string.Empty);
+                        dataContext.ExtendedDataTable.Count >= 3 ? dataContext.ExtendedDataTable[2].ThirdValue : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
                         Width = coulmnWidth,
@@ -627,7 +627,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     var formattedValue = string.Format(headerExtendedData,
                         dataContext.ExtendedDataTable[0].FourthValue,
                         dataContext.ExtendedDataTable[1].FourthValue,
-                        standardFamily == StandardFamily.ASTMExtended
+                        dataContext.ExtendedDataTable.Count >= 3
                             ? dataContext.ExtendedDataTable[2].FourthValue
                             : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
@@ -778,7 +778,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     heightRefCurvesTable));
                 _currentYPosition += 8;
 
-                if (standardFamily == StandardFamily.ASTMRating)
+                if (standardFamily == StandardFamily.RtaGb50371)
                 {
                     AddGridRow(new List<GridCell>
                     {
@@ -814,7 +814,7 @@ namespace TordeZo.RoomAcoustics.Reporting
 
                     AddGridRow(cellRow);
                 }
-                else if (standardFamily == StandardFamily.EVOARA6)
+                else if (standardFamily == StandardFamily.RtaGb50526)
                 {
                     foreach (var resultRow in dataContext.RatingValues)
                     {
@@ -831,12 +831,12 @@ namespace TordeZo.RoomAcoustics.Reporting
                 }
                 else
                 {
-                    var evaluationPrefix = standardFamily == StandardFamily.NF_384 ||
-                                           standardFamily == StandardFamily.NF_396
+                    var evaluationPrefix = standardFamily == StandardFamily.Rt60Iso354 ||
+                                           standardFamily == StandardFamily.Rt60AstmC423
                         ? string.Format(Resources.Text_RatingInAccordance,
-                            standardFamily == StandardFamily.NF_396
+                            standardFamily == StandardFamily.Rt60AstmC423
                                 ? Standards.ToNumber(standardFamily)
-                                : standardFamily == StandardFamily.NF_384
+                                : standardFamily == StandardFamily.Rt60Iso354
                                     ? "NF " + Standards.ToNumber(standardFamily)
                                     : string.Empty)
                         : Resources.Text_NoiseCurvesResult;
@@ -1178,12 +1178,12 @@ namespace TordeZo.RoomAcoustics.Reporting
         }
 
         /// <summary>
-        /// NF families use fixed chart sizes picked by the lowest octave index, with 4 giving the
+        /// The sound absorption families use fixed chart sizes picked by the lowest octave index, with 4 giving the
         /// narrower chart. The others take all the width allowed.
         /// </summary>
         public static double GetChartWidth(StandardFamily standardFamily, int minOctaveIndex, double maxWidth)
         {
-            if (standardFamily != StandardFamily.NF_384 && standardFamily != StandardFamily.NF_396)
+            if (standardFamily != StandardFamily.Rt60Iso354 && standardFamily != StandardFamily.Rt60AstmC423)
             {
                 return maxWidth;
             }
@@ -1194,16 +1194,16 @@ namespace TordeZo.RoomAcoustics.Reporting
         public static double GetChartHeight(StandardFamily standardFamily, int minOctaveIndex,
             SpecimenType specimenType, double chartWidth)
         {
-            if (standardFamily != StandardFamily.NF_384 && standardFamily != StandardFamily.NF_396)
+            if (standardFamily != StandardFamily.Rt60Iso354 && standardFamily != StandardFamily.Rt60AstmC423)
             {
                 return chartWidth;
             }
 
-            // Fixed NF heights also depend on whether the specimen is objects. Other families get
+            // Fixed sound absorption heights also depend on whether the specimen is objects. Other families get
             // a square chart.
             return minOctaveIndex == 4
-                ? specimenType == SpecimenType.Objects ? 255 : 295
-                : specimenType == SpecimenType.Objects ? 260 : 297;
+                ? specimenType == SpecimenType.SingleObject ? 255 : 295
+                : specimenType == SpecimenType.SingleObject ? 260 : 297;
         }
 
         /// <summary>
