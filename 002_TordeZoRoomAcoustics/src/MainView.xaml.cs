@@ -45,6 +45,11 @@ namespace TordeZo.RoomAcoustics
         private static readonly string DefaultFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "");
         public static readonly string[] ImportExtensions = { "", "", "", ".zip" };
 
+        /// <summary>
+        /// The extension of project files, in lower case.
+        /// </summary>
+        public const string Extension = ".rtrp";
+
         public MainViewModel MainViewModel => DataContext as MainViewModel;
 
         public MainView()
@@ -52,6 +57,7 @@ namespace TordeZo.RoomAcoustics
             _deviceSnConverter = new DeviceSnConverter();
 
             InitializeComponent();
+            MainViewModel.PropertyChanged += MainViewModel_PropertyChanged;
 
             // On first run, default application settings are written so that FromString below
             // always has text to parse.

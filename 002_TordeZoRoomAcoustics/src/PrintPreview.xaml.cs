@@ -57,6 +57,11 @@ namespace TordeZo.RoomAcoustics
         /// The printable area of the shared print dialog sets the page size of the exported file,
         /// so it matches the preview.
         /// </summary>
+        private void ExportButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ExportXps(_dataContext);
+        }
+
         public void ExportXps(MainViewModel dataContext)
         {
             var saveFileDialog = new SaveFileDialog();

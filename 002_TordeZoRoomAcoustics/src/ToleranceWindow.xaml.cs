@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
 using TordeZo.RoomAcoustics.Core;
 
 namespace TordeZo.RoomAcoustics
@@ -46,6 +49,40 @@ namespace TordeZo.RoomAcoustics
         /// <summary>
         /// Only forwards to the base class; the window handle exists from this point on.
         /// </summary>
+        /// <summary>
+        /// One row per band of the project's range, with the high and the low value of the set.
+        /// Tolerances are kept in third-octave slots; an octave takes the slot of its centre band.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            var bands = OneOctave
+                ? Enumerable.Range(MinRow, MaxRow - MinRow + 1).Select(k => 3 * k + 1)
+                : Enumerable.Range(3 * MinRow, 3 * (MaxRow - MinRow + 1));
+            AddRow(string.Empty, new Label { Content = Properties.Resources.Label_High }, new Label { Content = Properties.Resources.Label_Low });
+            foreach (var band in bands)
+                AddRow($"{Const.Frequencies[band]} Hz", BandBox($"High[{band}]"), BandBox($"Low[{band}]"));
+        }
+
+        private static TextBox BandBox(string path)
+        {
+            var box = new TextBox { Margin = new Thickness(2) };
+            box.SetBinding(TextBox.TextProperty, new Binding(path));
+            return box;
+        }
+
+        private void AddRow(string label, UIElement high, UIElement low)
+        {
+            var row = bandsGrid.RowDefinitions.Count;
+            bandsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            var text = new Label { Content = label };
+            foreach (var (element, column) in new[] { ((UIElement)text, 0), (high, 1), (low, 2) })
+            {
+                Grid.SetRow(element, row);
+                Grid.SetColumn(element, column);
+                bandsGrid.Children.Add(element);
+            }
+        }
+
         protected override void OnSourceInitialized(EventArgs e)
         {
             base.OnSourceInitialized(e);
