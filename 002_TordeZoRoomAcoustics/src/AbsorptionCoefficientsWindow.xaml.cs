@@ -34,15 +34,20 @@ namespace TordeZo.RoomAcoustics
         internal static StackPanel[] BandBoxes(bool oneOctave)
         {
             var bands = oneOctave ? Enumerable.Range(0, 8).Select(i => 9 + 3 * i + 1) : Enumerable.Range(9, 24);
-            return bands.Select(i =>
-            {
-                var box = new TextBox { Width = 60, Margin = new Thickness(2) };
-                box.SetBinding(TextBox.TextProperty, new Binding($"[{i}]"));
-                var panel = new StackPanel { Orientation = Orientation.Horizontal };
-                panel.Children.Add(new Label { Content = $"{Const.Frequencies[i]} Hz", Width = 70 });
-                panel.Children.Add(box);
-                return panel;
-            }).ToArray();
+            return bands.Select(i => BandBox(Const.Frequencies[i], $"[{i}]")).ToArray();
+        }
+
+        /// <summary>
+        /// A box for the value of one band, with the band's frequency beside it.
+        /// </summary>
+        internal static StackPanel BandBox(double frequency, string path)
+        {
+            var box = new TextBox { Width = 60, Margin = new Thickness(2) };
+            box.SetBinding(TextBox.TextProperty, new Binding(path));
+            var panel = new StackPanel { Orientation = Orientation.Horizontal };
+            panel.Children.Add(new Label { Content = $"{frequency} Hz", Width = 70 });
+            panel.Children.Add(box);
+            return panel;
         }
     }
 }

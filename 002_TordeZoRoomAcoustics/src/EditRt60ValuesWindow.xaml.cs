@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Data;
 using TordeZo.RoomAcoustics.Core;
 
 namespace TordeZo.RoomAcoustics
@@ -22,15 +20,8 @@ namespace TordeZo.RoomAcoustics
         {
             if (!(DataContext is EditableRt60Measurement measurement)) return;
             var frequencies = OneOctave ? Const.OctaveFrequencies : Const.Frequencies;
-            valuesItemsControl.ItemsSource = Enumerable.Range(0, measurement.Data.Length).Select(i =>
-            {
-                var box = new TextBox { Width = 60, Margin = new Thickness(2) };
-                box.SetBinding(TextBox.TextProperty, new Binding($"Data[{i}]"));
-                var panel = new StackPanel { Orientation = Orientation.Horizontal };
-                panel.Children.Add(new Label { Content = $"{frequencies[i]} Hz", Width = 70 });
-                panel.Children.Add(box);
-                return panel;
-            }).ToArray();
+            valuesItemsControl.ItemsSource = Enumerable.Range(0, measurement.Data.Length)
+                .Select(i => AbsorptionCoefficientsWindow.BandBox(frequencies[i], $"Data[{i}]")).ToArray();
         }
 
         private void Ok_Click(object sender, RoutedEventArgs e)

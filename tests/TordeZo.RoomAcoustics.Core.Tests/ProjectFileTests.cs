@@ -21,6 +21,18 @@ namespace TordeZo.RoomAcoustics.Core.Tests
 
         private static BinaryReader Reader(byte[] file) => new BinaryReader(new MemoryStream(file));
 
+        /// <summary>
+        /// The XML exchange form, written and read back.
+        /// </summary>
+        private static T ThroughXml<T>(T value)
+        {
+            var serializer = new DataContractSerializer(typeof(T));
+            var xml = new MemoryStream();
+            serializer.WriteObject(xml, value);
+            xml.Position = 0;
+            return (T)serializer.ReadObject(xml);
+        }
+
         private static MainViewModel Calculated()
         {
             var viewModel = Project.New(StandardFamily.Rt60Iso3382, s => s.Formula = Formula.Eyring);
@@ -112,11 +124,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
 
             var library = DataToleranceDefinitionObjectList.Serialize(new[] { definition.ToDataToleranceObject });
             var fromLibrary = new ToleranceDefinitionObject(DataToleranceDefinitionObjectList.Deserialize(library).Single());
-            var serializer = new DataContractSerializer(typeof(DataToleranceXml));
-            var xml = new MemoryStream();
-            serializer.WriteObject(xml, fromLibrary.ToDataToleranceXml);
-            xml.Position = 0;
-            var fromXml = new ToleranceDefinitionObject((DataToleranceXml)serializer.ReadObject(xml));
+            var fromXml = new ToleranceDefinitionObject(ThroughXml(fromLibrary.ToDataToleranceXml));
 
             Assert.Equal("Limit", fromXml.Name);
             Assert.Equal(ResultType.Rt60AVRatio, fromXml.ResultType);
@@ -138,11 +146,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
 
             var library = DataSoundAbsorptionObjectList.Serialize(new[] { material.ToSoundAbsorptionDto });
             var fromLibrary = new SoundAbsorptionObject(DataSoundAbsorptionObjectList.Deserialize(library).Single());
-            var serializer = new DataContractSerializer(typeof(SoundAbsorptionXml));
-            var xml = new MemoryStream();
-            serializer.WriteObject(xml, fromLibrary.ToSoundAbsorptionXml);
-            xml.Position = 0;
-            var fromXml = new SoundAbsorptionObject((SoundAbsorptionXml)serializer.ReadObject(xml));
+            var fromXml = new SoundAbsorptionObject(ThroughXml(fromLibrary.ToSoundAbsorptionXml));
 
             Assert.Equal(("Tile", Locations.Wall, "200 mm", 0.75), (fromXml.Name, fromXml.Location, fromXml.Distance, fromXml.Nrc));
             Assert.Equal(new[] { 0.7, 0.6, 0.9 }, new[] { fromXml[3], fromXml[19], fromXml[21] });
