@@ -2401,10 +2401,10 @@ namespace TordeZo.RoomAcoustics.Core
 				if (HasRta && !measurement.IsRt60 && Settings.Weighting != model.Settings.Weighting)
 					measurement.Data = WeightingCalculator.Calculate(measurement.Data, Weightings.ToChar(model.Settings.Weighting), Weightings.ToChar(Settings.Weighting));
 
-				// Measurements whose block is not assignable in this project get the NA block
+				// Measurements whose block is not assignable in this project get no block
 				var newMeasurement = new Measurement(measurement, Settings.Mapping);
 				// A block group not assignable under the current standard and prediction basis
-				// falls back to NA, position 0.
+				// falls back to the unassigned group (Unspecified), position 0.
 				if (Blocks.Assignable.All(x => x.Group != newMeasurement.Block.Group))
 					newMeasurement.Block = new Block(Group.Unspecified, 0);
 				Measurements.Add(newMeasurement);

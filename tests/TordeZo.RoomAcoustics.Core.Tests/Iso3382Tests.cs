@@ -95,6 +95,18 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         }
 
         [Fact]
+        public void DecaysNamedByTheirMethodStayUnassigned()
+        {
+            // "… Decay  1 T20" holds the nickname T2 only as part of a word.
+            var viewModel = Project.New(StandardFamily.Rt60Iso3382);
+            Project.Import(viewModel, "Xxxx_2024-03-05_RT60_000_Report.txt");
+
+            Assert.All(viewModel.Measurements, m => Assert.Equal(Group.Unspecified, m.Block.Group));
+            Assert.False(viewModel.IsValid);
+            Assert.Equal("The prediction needs measurements in T1.", viewModel.Message);
+        }
+
+        [Fact]
         public void RefusedReportAddsNothing()
         {
             var viewModel = Project.New(StandardFamily.Rt60Iso3382);
