@@ -59,8 +59,13 @@ namespace TordeZo.RoomAcoustics.Core
         {
             var groups = isRt60 ? new[] { Group.T1, Group.T2 } : new[] { Group.L1, Group.L2 };
             // The nickname must stand as a word of its own, so "T2" is not found in "T20".
-            Group = groups.FirstOrDefault(g => !string.IsNullOrEmpty(mapping.GetNickname(g)) && filename != null
-                && Regex.IsMatch(filename, $"(?<![A-Za-z0-9]){Regex.Escape(mapping.GetNickname(g))}(?![A-Za-z0-9])"));
+            Group = groups.FirstOrDefault(g => IsWordOf(mapping.GetNickname(g), filename));
+        }
+
+        private static bool IsWordOf(string nickname, string filename)
+        {
+            return !string.IsNullOrEmpty(nickname) && filename != null
+                && Regex.IsMatch(filename, $"(?<![A-Za-z0-9]){Regex.Escape(nickname)}(?![A-Za-z0-9])");
         }
 
         public string GetName(Mapping mapping)

@@ -230,6 +230,12 @@ namespace TordeZo.RoomAcoustics.Core
             return aggregate;
         }
 
+        /// <summary>The 12 octave bands, with the value from octave index from to to and NaN elsewhere.</summary>
+        protected static double[] Octaves(Func<int, double> value, int from, int to)
+        {
+            return Enumerable.Range(0, 12).Select(k => k >= from && k <= to ? value(k) : double.NaN).ToArray();
+        }
+
         /// <summary>Aggregates limiting measurement to the Frequency Range of calculation.</summary>
         protected static double AggregateResult(double[] measurement, int minIndex, int maxIndex)
         {

@@ -56,19 +56,14 @@ namespace TordeZo.RoomAcoustics.Core
             switch (_family)
             {
                 case StandardFamily.RtaIsoR1996:
-                    AddCurves("NR", Enumerable.Range(0, 21).Select(i => 5.0 * i), nr => Octaves(k => NrA[k - 2] + NrB[k - 2] * nr, 2));
+                    AddCurves("NR", Enumerable.Range(0, 21).Select(i => 5.0 * i), nr => Octaves(k => NrA[k - 2] + NrB[k - 2] * nr, 2, 10));
                     Rate("NR", (k, level) => (level - NrA[k - 2]) / NrB[k - 2], 2);
                     break;
                 case StandardFamily.RtaAnsiAsaNc:
-                    AddCurves("NC", Enumerable.Range(0, Nc.Length).Select(i => 15.0 + 5 * i), nc => Octaves(k => Nc[(int)(nc - 15) / 5][k - 3], 3));
+                    AddCurves("NC", Enumerable.Range(0, Nc.Length).Select(i => 15.0 + 5 * i), nc => Octaves(k => Nc[(int)(nc - 15) / 5][k - 3], 3, 10));
                     Rate("NC", NcOfBand, 3);
                     break;
             }
-        }
-
-        private static double[] Octaves(Func<int, double> value, int from)
-        {
-            return Enumerable.Range(0, 12).Select(k => k >= from && k <= 10 ? value(k) : double.NaN).ToArray();
         }
 
         private void AddCurves(string name, IEnumerable<double> numbers, Func<double, double[]> curve)

@@ -47,9 +47,6 @@ namespace TordeZo.RoomAcoustics
         }
 
         /// <summary>
-        /// Only forwards to the base class; the window handle exists from this point on.
-        /// </summary>
-        /// <summary>
         /// One row per band of the project's range, with the high and the low value of the set.
         /// Tolerances are kept in third-octave slots; an octave takes the slot of its centre band.
         /// </summary>
@@ -83,6 +80,9 @@ namespace TordeZo.RoomAcoustics
             }
         }
 
+        /// <summary>
+        /// Only forwards to the base class; the window handle exists from this point on.
+        /// </summary>
         protected override void OnSourceInitialized(EventArgs e)
         {
             base.OnSourceInitialized(e);
