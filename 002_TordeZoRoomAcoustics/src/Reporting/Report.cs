@@ -785,7 +785,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         CreateGridCellFromResource(Resources.Text_ReferenceLevel + ":", 255),
                         CreateGridCellFromResource(Resources.Text_SoundDistribution + ":", 255)
                     });
-                    // ASTMRating reads RatingValues[0..2] and fixed line indices. The third line
+                    // GB 50371 reads RatingValues[0..2] and fixed line indices. The third line
                     // of the third value is optional and appended only when present.
                     var cellRow = new List<GridCell>
                     {
