@@ -120,7 +120,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         [Fact]
         public void Xl2DecaysCarryTheValuesOfTheirOwnMethod()
         {
-            var path = Path.Combine(AppContext.BaseDirectory, "Samples", "Xxxx_2024-03-05_RT60_000_Report.txt");
+            var path = Project.Sample("Xxxx_2024-03-05_RT60_000_Report.txt");
             var text = File.ReadAllText(path).Replace("\tCycle\tT20\tCorreltn", "\tCycle\tT20 \tT30");
             var parser = new Parser("pair", Resolution.OneOctave, 'Z', Level.Leq, new[] { new Rt60MethodEnabled("T30", true) }.ToList());
             parser.Parse(new StringReader(text), true, MeasurementFunction.RT60);

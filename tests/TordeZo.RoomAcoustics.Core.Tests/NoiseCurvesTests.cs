@@ -31,7 +31,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         /// </summary>
         private static TextReader NoiseCurvesReport()
         {
-            var lines = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Samples", Octave)).TakeWhile(l => !l.StartsWith("# RTA Results"));
+            var lines = File.ReadAllLines(Project.Sample(Octave)).TakeWhile(l => !l.StartsWith("# RTA Results"));
             var header = string.Join("\n", lines).Replace("XL2 Sound Level Meter RTA Reporting", "XL2 Noise Curves Reporting").Replace("\tAppend mode:    \tON", "\tStandard:\tNoise Rating (ISO 1996)\n\tAppend mode:\tOFF");
             return new StringReader(header + "\n# Noise Curves Results\n\tBand [Hz]\t31.5\t63\t125\t250\t500\t1000\t2000\t4000\t8000\n\tStart\tStop\tNR\tLZeq\n\t[dB]\n"
                 + "\t2024-03-05\t11:00:00\t2024-03-05\t11:01:00\t60\t\t\t50.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0\n");
@@ -65,7 +65,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         [Fact]
         public void BandWithoutLevelIsLeftOutOfTheRating()
         {
-            var text = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Samples", Octave))
+            var text = File.ReadAllText(Project.Sample(Octave))
                 .Replace("\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0\t45.0\t", "\t70.0\t66.0\t60.0\t-.-\t50.0\t45.0\t40.0\t35.0\t");
             var viewModel = Rated(StandardFamily.RtaIsoR1996, new StringReader(text));
 

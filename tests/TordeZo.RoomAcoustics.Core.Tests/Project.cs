@@ -22,10 +22,12 @@ namespace TordeZo.RoomAcoustics.Core.Tests
             return viewModel;
         }
 
+        /// <summary>The path of a sample report copied beside the tests.</summary>
+        internal static string Sample(string name) => Path.Combine(System.AppContext.BaseDirectory, "Samples", name);
+
         internal static void Import(MainViewModel viewModel, string sample)
         {
-            var path = Path.Combine(System.AppContext.BaseDirectory, "Samples", sample);
-            using (var reader = new StreamReader(path))
+            using (var reader = new StreamReader(Sample(sample)))
                 Import(viewModel, sample, reader);
         }
 
@@ -46,7 +48,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         internal static TextReader Rt60ThirdOctaveReport(System.Func<int, double> t20)
         {
             var bands = Enumerable.Range(9, 24).ToList();
-            var sample = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Samples", "Xxxx_2024-03-05_RT60_000_Report.txt"));
+            var sample = File.ReadAllText(Sample("Xxxx_2024-03-05_RT60_000_Report.txt"));
             var header = sample.Substring(0, sample.IndexOf("# RT60 Cycle Results")).Replace("1/1 Octave", "1/3 Octave");
             var text = header + "# RT60 Cycle Results\n\tRT60 [s]\n\tBand [Hz]" + string.Concat(bands.Select(b => "\t" + Const.Frequencies[b] + "\t"))
                 + "\n\tMethod: T20\n\tCycle" + string.Concat(bands.Select(b => "\tT20\tCorreltn"))
@@ -60,7 +62,7 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         /// </summary>
         internal static TextReader RtaThirdOctaveReport(System.Func<int, double> lzeq)
         {
-            var lines = File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Samples", "Xxxx_2024-03-05_SLM_002_RTA_3rd_Report.txt"));
+            var lines = File.ReadAllLines(Sample("Xxxx_2024-03-05_SLM_002_RTA_3rd_Report.txt"));
             var index = System.Array.FindIndex(lines, l => l.StartsWith("\tLZeq"));
             lines[index] = "\tLZeq     " + string.Concat(Enumerable.Range(0, 36).Select(b => "\t" + (double.IsNaN(lzeq(b)) ? "-.-" : lzeq(b).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture))));
             return new StringReader(string.Join("\n", lines));
