@@ -10,8 +10,8 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         private const string Octave = "Xxxx_2024-03-05_SLM_001_RTA_Oct_Report.txt";
 
         /// <summary>
-        /// Position P1 of the octave sample as L1: 55 / 70 / 66 / 60 / 60 / 57 / 54 / 50 dB at
-        /// 63 Hz … 8 kHz.
+        /// Position P1 of the octave sample as L1: 45 / 50 / 55 / 70 / 66 / 60 / 60 / 57 / 54 / 50 dB
+        /// at 16 Hz … 8 kHz.
         /// </summary>
         private static MainViewModel Rated(StandardFamily family, TextReader report = null)
         {
@@ -60,6 +60,30 @@ namespace TordeZo.RoomAcoustics.Core.Tests
 
             // 250 Hz: 66 dB between NC-55 (62) and NC-60 (67) gives 59, as does 1 kHz: 60 dB between 56 and 61
             Assert.Equal("NC 59", Rating(viewModel));
+        }
+
+        /// <summary>The octave sample with P1's 31.5 Hz band at the given level.</summary>
+        private static TextReader Loud31Hz(string level) =>
+            new StringReader(File.ReadAllText(Project.Sample(Octave)).Replace("\t45.0\t50.0\t55.0\t70.0\t66.0", "\t45.0\t" + level + "\t55.0\t70.0\t66.0"));
+
+        [Fact]
+        public void NcRatingCoversTheLowestBands()
+        {
+            var viewModel = Rated(StandardFamily.RtaAnsiAsaNc, Loud31Hz("86.0"));
+
+            // 31.5 Hz: 86 dB between NC-60 (85) and NC-65 (88) gives 61.7, above the 59 of 250 Hz and 1 kHz
+            Assert.Equal("NC 62", Rating(viewModel));
+        }
+
+        [Fact]
+        public void RncRatingRunsParallelAboveRnc50InTheLowBands()
+        {
+            var viewModel = Rated(StandardFamily.RtaAnsiAsaRnc, Loud31Hz("90.0"));
+
+            // 31.5 Hz: 90 − 26 = 64 (the formula would give (90 − 51) · 2 = 78); 4 kHz and 8 kHz give 60
+            Assert.Equal("RNC 64", Rating(viewModel));
+            var labels = viewModel.ResultsChart.Annotations.OfType<OxyPlot.Annotations.TextAnnotation>().Select(a => a.Text).ToList();
+            Assert.Equal(new[] { "RNC 10", "RNC 20", "RNC 30", "RNC 40", "RNC 50", "RNC 60", "RNC 70" }, labels);
         }
 
         [Fact]
