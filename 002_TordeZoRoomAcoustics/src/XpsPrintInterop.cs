@@ -5,11 +5,14 @@ using Microsoft.Win32.SafeHandles;
 namespace TordeZo.RoomAcoustics
 {
     // The parts of the Windows XPS print API (XpsPrint.dll and the XPS Object Model) that
-    // DirectPrintXps calls.
+    // DirectPrintXps calls. COM calls go by vtable slot, so the methods before a called one are
+    // declared too, without parameters: they only reserve their slots and are never called.
 
     [ComImport, Guid("F9B2A685-A50D-4FC2-B764-B56E093EA0CA"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     internal interface IXpsOMObjectFactory
     {
+        void CreatePackage();
+
         [return: MarshalAs(UnmanagedType.Interface)]
         IXpsOMPackage CreatePackageFromFile([MarshalAs(UnmanagedType.LPWStr)] string filename, [MarshalAs(UnmanagedType.Bool)] bool reuseObjects);
     }
@@ -22,6 +25,16 @@ namespace TordeZo.RoomAcoustics
     [ComImport, Guid("18C3DF65-81E1-4674-91DC-FC452F5A416F"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     internal interface IXpsOMPackage
     {
+        void GetDocumentSequence();
+        void SetDocumentSequence();
+        void GetCoreProperties();
+        void SetCoreProperties();
+        void GetDiscardControlPartName();
+        void SetDiscardControlPartName();
+        void GetThumbnailResource();
+        void SetThumbnailResource();
+        void WriteToFile();
+
         void WriteToStream(IXpsPrintJobStream stream, [MarshalAs(UnmanagedType.Bool)] bool optimizeMarkupSize);
     }
 
@@ -33,6 +46,9 @@ namespace TordeZo.RoomAcoustics
     [ComImport, Guid("7A77DC5F-45D6-4DFF-9307-D8CB846347CA"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     internal interface IXpsPrintJobStream
     {
+        // From ISequentialStream, which IXpsPrintJobStream derives from.
+        void Read();
+
         void Write([MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] byte[] pv, uint cb, out uint pcbWritten);
 
         void Close();
