@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using TordeZo.RoomAcoustics.Core.Mvvm;
 
 namespace TordeZo.RoomAcoustics.Core
 {
@@ -7,13 +8,22 @@ namespace TordeZo.RoomAcoustics.Core
     /// The settings of one project, saved with it. The application keeps one set per measurement
     /// function as the template of new projects (ApplicationSettings).
     /// </summary>
-    public class ProjectSettings
+    public class ProjectSettings : BindableBase
     {
+        private RoomCategory _roomCategory;
+
         public Resolution Resolution { get; set; }
         public Unit Unit { get; set; }
         public Weighting Weighting { get; set; }
         public Level Level { get; set; }
-        public RoomCategory RoomCategory { get; set; }
+        /// <summary>
+        /// Raises its change, so that the room category combo follows New, Open and the settings.
+        /// </summary>
+        public RoomCategory RoomCategory
+        {
+            get => _roomCategory;
+            set => SetProperty(ref _roomCategory, value);
+        }
         public RoomGeometry RoomGeometry { get; set; }
         public SpecimenType SpecimenType { get; set; }
         public Formula Formula { get; set; }

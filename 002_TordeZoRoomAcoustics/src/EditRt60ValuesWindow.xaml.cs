@@ -26,6 +26,8 @@ namespace TordeZo.RoomAcoustics
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
+            // Focusing OK commits the value still being edited when Enter closes the dialog.
+            ((UIElement)sender).Focus();
             if (!string.IsNullOrEmpty((DataContext as EditableRt60Measurement)?.Name))
                 DialogResult = true;
         }

@@ -810,9 +810,9 @@ namespace TordeZo.RoomAcoustics
             // Items are taken by fixed position in the XAML menu, so reordering that menu breaks
             // this code. The casts are null-checked, so a non-MenuItem at those positions is
             // skipped.
-            var edit = contextMenu.Items[4] as MenuItem;
-            var duplicate = contextMenu.Items[5] as MenuItem;
-            var method = contextMenu.Items[9] as MenuItem;
+            var edit = contextMenu.Items[3] as MenuItem;
+            var duplicate = contextMenu.Items[4] as MenuItem;
+            var method = contextMenu.Items[8] as MenuItem;
 
             // Edit and duplicate apply only to a single RT60 measurement, and exactly one of the
             // two is shown. The method item shows only when the measurement has a method.

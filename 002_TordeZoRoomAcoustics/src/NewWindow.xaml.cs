@@ -22,8 +22,24 @@ namespace TordeZo.RoomAcoustics
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
+            // Focusing OK commits the text box still being edited when Enter closes the dialog.
+            ((UIElement)sender).Focus();
             NewWindowViewModel.Save();
             DialogResult = true;
+        }
+
+        /// <summary>
+        /// The report's logo and signature: a picture file chosen by the user; a cancelled choice
+        /// keeps the current one.
+        /// </summary>
+        private void ChangeLogo_Click(object sender, RoutedEventArgs e)
+        {
+            NewWindowViewModel.Settings.Logo = UI.Utilities.GetImage() ?? NewWindowViewModel.Settings.Logo;
+        }
+
+        private void ChangeSignature_Click(object sender, RoutedEventArgs e)
+        {
+            NewWindowViewModel.Settings.Signature = UI.Utilities.GetImage() ?? NewWindowViewModel.Settings.Signature;
         }
     }
 }

@@ -81,6 +81,22 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         }
 
         [Fact]
+        public void OpenedRoomCategoryReachesTheView()
+        {
+            var saved = Project.New(StandardFamily.Rt60Din18041);
+            saved.Settings.RoomCategory = RoomCategory.A3;
+            var file = Save(saved);
+
+            var opened = Project.New(StandardFamily.Rt60Din18041);
+            RoomCategory? heard = null;
+            opened.Settings.PropertyChanged += (s, e) => heard = opened.Settings.RoomCategory;
+            opened.Load(Reader(file));
+
+            // The room category combo binds Settings.RoomCategory and shows what it last heard.
+            Assert.Equal(RoomCategory.A3, heard);
+        }
+
+        [Fact]
         public void MeasurementsOfAProjectAreImportedIntoAnother()
         {
             var file = Save(Calculated());
