@@ -27,21 +27,22 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         private static string Rating(MainViewModel viewModel) => viewModel.RatingValues.Single().Lines.Single().Value;
 
         /// <summary>
-        /// An XL2 noise-curves report (NR) of the same spectrum, 31.5 Hz … 8 kHz.
+        /// An XL2 noise-curves report per the standard: after the times, the cells of the row from
+        /// the rating on, the levels starting in the standard's first band column.
         /// </summary>
-        private static TextReader NoiseCurvesReport()
+        private static TextReader NoiseCurvesReport(string standard, string cells)
         {
             var lines = File.ReadAllLines(Project.Sample(Octave)).TakeWhile(l => !l.StartsWith("# RTA Results"));
-            var header = string.Join("\n", lines).Replace("XL2 Sound Level Meter RTA Reporting", "XL2 Noise Curves Reporting").Replace("\tAppend mode:    \tON", "\tStandard:\tNoise Rating (ISO 1996)\n\tAppend mode:\tOFF");
-            return new StringReader(header + "\n# Noise Curves Results\n\tBand [Hz]\t31.5\t63\t125\t250\t500\t1000\t2000\t4000\t8000\n\tStart\tStop\tNR\tLZeq\n\t[dB]\n"
-                + "\t2024-03-05\t11:00:00\t2024-03-05\t11:01:00\t60\t\t\t50.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0\n");
+            var header = string.Join("\n", lines).Replace("XL2 Sound Level Meter RTA Reporting", "XL2 Noise Curves Reporting").Replace("\tAppend mode:    \tON", "\tStandard:\t" + standard + "\n\tAppend mode:\tOFF");
+            return new StringReader(header + "\n# Noise Curves Results\n\tBand [Hz]\t16\t31.5\t63\t125\t250\t500\t1000\t2000\t4000\t8000\n\tStart\tStop\tLZeq\n\t[dB]\n"
+                + "\t2024-03-05\t11:00:00\t2024-03-05\t11:01:00" + cells + "\n");
         }
 
         [Fact]
         public void NrRatingIsTheHighestCurveTouched()
         {
             var viewModel = Project.New(StandardFamily.RtaIsoR1996);
-            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport());
+            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport("Noise Rating (ISO 1996)", "\t60\t\t\t50.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0"));
 
             Assert.Equal(new[] { RtaResult.None, RtaResult.Corr }, viewModel.RtaResults);
             Assert.Equal("LZeq", viewModel.Measurements.Single().Level);
@@ -62,14 +63,11 @@ namespace TordeZo.RoomAcoustics.Core.Tests
             Assert.Equal("NC 59", Rating(viewModel));
         }
 
-        /// <summary>The octave sample with P1's 31.5 Hz band at the given level.</summary>
-        private static TextReader Loud31Hz(string level) =>
-            new StringReader(File.ReadAllText(Project.Sample(Octave)).Replace("\t45.0\t50.0\t55.0\t70.0\t66.0", "\t45.0\t" + level + "\t55.0\t70.0\t66.0"));
-
         [Fact]
         public void NcRatingCoversTheLowestBands()
         {
-            var viewModel = Rated(StandardFamily.RtaAnsiAsaNc, Loud31Hz("86.0"));
+            var viewModel = Project.New(StandardFamily.RtaAnsiAsaNc);
+            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport("Noise Criteria (ANSI/ASA 12.2-2008)", "\t62\t\t\t\t45.0\t86.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0"));
 
             // 31.5 Hz: 86 dB between NC-60 (85) and NC-65 (88) gives 61.7, above the 59 of 250 Hz and 1 kHz
             Assert.Equal("NC 62", Rating(viewModel));
@@ -78,7 +76,8 @@ namespace TordeZo.RoomAcoustics.Core.Tests
         [Fact]
         public void RncRatingRunsParallelAboveRnc50InTheLowBands()
         {
-            var viewModel = Rated(StandardFamily.RtaAnsiAsaRnc, Loud31Hz("90.0"));
+            var viewModel = Project.New(StandardFamily.RtaAnsiAsaRnc);
+            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport("Room Noise Criteria (ANSI/ASA 12.2-2008)", "\t64\t\t\t\t\t45.0\t90.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0"));
 
             // 31.5 Hz: 90 − 26 = 64 (the formula would give (90 − 51) · 2 = 78); 4 kHz and 8 kHz give 60
             Assert.Equal("RNC 64", Rating(viewModel));
