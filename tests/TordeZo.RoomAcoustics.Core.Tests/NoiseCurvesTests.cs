@@ -63,14 +63,20 @@ namespace TordeZo.RoomAcoustics.Core.Tests
             Assert.Equal("NC 59", Rating(viewModel));
         }
 
-        [Fact]
-        public void NcRatingCoversTheLowestBands()
+        /// <summary>
+        /// 31.5 Hz: 86 dB between NC-60 (85) and NC-65 (88) gives 61.7, above the 59 of 250 Hz and
+        /// 1 kHz. 16 Hz: the curves are flat at 90 dB from NC-60 on, so 95 dB goes on along the last
+        /// rising step, NC-55 (89) to NC-60 (90): 55 + 5 · 6 = 85.
+        /// </summary>
+        [Theory]
+        [InlineData("45.0", "86.0", "NC 62")]
+        [InlineData("95.0", "50.0", "NC 85")]
+        public void NcRatingCoversTheLowestBands(string level16Hz, string level31Hz, string rating)
         {
             var viewModel = Project.New(StandardFamily.RtaAnsiAsaNc);
-            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport("Noise Criteria (ANSI/ASA 12.2-2008)", "\t62\t\t\t\t45.0\t86.0\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0"));
+            Project.Import(viewModel, "L1 office.txt", NoiseCurvesReport("Noise Criteria (ANSI/ASA 12.2-2008)", "\t62\t\t\t\t" + level16Hz + "\t" + level31Hz + "\t55.0\t70.0\t66.0\t60.0\t60.0\t57.0\t54.0\t50.0"));
 
-            // 31.5 Hz: 86 dB between NC-60 (85) and NC-65 (88) gives 61.7, above the 59 of 250 Hz and 1 kHz
-            Assert.Equal("NC 62", Rating(viewModel));
+            Assert.Equal(rating, Rating(viewModel));
         }
 
         [Fact]
