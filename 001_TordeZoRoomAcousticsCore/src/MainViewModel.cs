@@ -2407,24 +2407,24 @@ namespace TordeZo.RoomAcoustics.Core
 				// falls back to the unassigned group (Unspecified), position 0.
 				if (Blocks.Assignable.All(x => x.Group != newMeasurement.Block.Group))
 					newMeasurement.Block = new Block(Group.Unspecified, 0);
-				Measurements.Add(newMeasurement);
-				// Only measurements matching the project's function are charted and returned.
+				// Only measurements matching the project's function are kept, charted and returned.
 				if (newMeasurement.IsRt60 && HasRt60)
 				{
+					Measurements.Add(newMeasurement);
 					Rt60Chart.Series.Add(newMeasurement.Series);
 					ApplyPlotLineSeriesMarkers(newMeasurement.Series);
 					parsed.Add(newMeasurement);
 				}
 				else if (!newMeasurement.IsRt60 && HasRta)
 				{
+					Measurements.Add(newMeasurement);
 					RtaChart.Series.Add(newMeasurement.Series);
 					ApplyPlotLineSeriesMarkers(newMeasurement.Series);
 					parsed.Add(newMeasurement);
 				}
 			}
 
-			// Import that yields nothing throws after the loop; measurements added above remain in
-			// the collection.
+			// Import that yields nothing throws after the loop.
 			if (!parsed.Any())
 			{
 				throw new Exception(MeasurementFunction == MeasurementFunction.RT60 ? Resources.Error_NoReverberationTimeDataInProject : Resources.Error_NoNoiseSpectrumDataInProject);

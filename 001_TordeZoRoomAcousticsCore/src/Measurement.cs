@@ -341,6 +341,7 @@ namespace TordeZo.RoomAcoustics.Core
             _range = m.Range;
             _method = m.Method;
             _level = m.Level;
+            _isEditable = m.IsEditable;
             _mapping = m._mapping;
             Block = new Block(m.Block.Group, m.Block.Position);
         }

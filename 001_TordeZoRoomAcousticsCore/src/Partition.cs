@@ -430,14 +430,14 @@ namespace TordeZo.RoomAcoustics.Core
 
             foreach (Locations key in differencedAreas.Keys)
             {
-                // A location without any material group only warns and continues, and the
-                // remaining locations are not checked after it.
+                // A location without any material group only warns, and the remaining locations
+                // are still checked.
                 IGrouping<Locations, SoundAbsorptionObject> group = groupAbsorption.FirstOrDefault(x => x.Key == key);
                 if (group == null)
                 {
                     if (addWarnings)
                         AddWarning(string.Format(Properties.Resources.Warning_MaterialsAreaNotEqualToAreaOrMissingSoundAbsorption, Properties.EnumResources.GetValue(key)));
-                    return true; // continues calc but with warning and gets NaN anyway
+                    continue; // continues calc but with warning and gets NaN anyway
                 }
                 double sum = group.Where(x => !double.IsNaN(x[i])).Sum(x => x.Surface);
                 if (sum < 0.001)
@@ -450,7 +450,7 @@ namespace TordeZo.RoomAcoustics.Core
                 {
                     if (addWarnings)
                         AddWarning(string.Format(Properties.Resources.Warning_MaterialsAreaNotEqualToAreaOrMissingSoundAbsorption, Properties.EnumResources.GetValue(key)));
-                    return true; // continues calc but with warning and gets NaN anyway
+                    continue; // continues calc but with warning and gets NaN anyway
                 }
             }
             return true;

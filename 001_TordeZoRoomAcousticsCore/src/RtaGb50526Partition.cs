@@ -147,10 +147,11 @@ namespace TordeZo.RoomAcoustics.Core
             if (!EnoughData()) { IsValid = false; GetCalculations(); return; }
 
             AvgL1 = AggregateDiv20(L1);
-            // Lmax is the maximum over indices 11 to 33 of the L1 average, the widest span any
-            // GB50526 curve covers (Bus1/Bg1); the same span is used whatever curve type is
-            // chosen.
-            Lmax = AvgL1.Skip(11).Take(23).Max();
+            _highStartIndex = CalculateHighValue();
+            _highEndIndex = CalculateLowValue();
+            // Lmax is the maximum of the L1 average over the evaluation band of the curve type,
+            // for example indices 13 to 31 for Bus2/Bg2.
+            Lmax = AvgL1.Skip(_highStartIndex).Take(_highEndIndex - _highStartIndex + 1).Max();
             // Result is the L1 average with Lmax subtracted, so the band maximum maps to 0 dB and
             // the rest of the spectrum reads as negative offsets compared against the Low curve.
             Result = D(AvgL1, Lmax);
@@ -159,8 +160,6 @@ namespace TordeZo.RoomAcoustics.Core
             AvgL2 = AggregateDiv20(L2);
             // High is a flat 0 dB line over the evaluation band of the curve type and NaN outside
             // it, so nothing is drawn beyond the band; for Bus2/Bg2 that is indices 13 to 31.
-            _highStartIndex = CalculateHighValue();
-            _highEndIndex = CalculateLowValue();
             High = new double[AvgL1.Length];
             for (int i = 0; i < AvgL1.Length; i++)
             {

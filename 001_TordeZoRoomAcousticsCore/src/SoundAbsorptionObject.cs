@@ -106,9 +106,8 @@ namespace TordeZo.RoomAcoustics.Core
             this.Class = source.Class;
             this.Saa = source.Saa;
             this.Nrc = source.Nrc;
-            // This copy shares its values array with the source object, so band edits affect both.
-            // The scalar fields are independent.
-            this.values = source.values;
+            // The copy gets its own values array, so band edits on either do not reach the other.
+            this.values = (double[])source.values.Clone();
         }
 
         /// <summary>

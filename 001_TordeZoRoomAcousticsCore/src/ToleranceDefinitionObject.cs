@@ -425,18 +425,17 @@ namespace TordeZo.RoomAcoustics.Core
         private ToleranceDefinitionObject _copy;
         /// <summary>
         /// Only name and result type are snapshotted into _copy. The band values rely on each
-        /// ToleranceObject handling its own edit state, and BeginEdit is called on the copy's fresh
-        /// objects, not on this instance's sets.
+        /// ToleranceObject of this instance handling its own edit state.
         /// </summary>
         public void BeginEdit()
         {
             _copy = new ToleranceDefinitionObject();
             _copy._name = Name;
             _copy._resultType = ResultType;
-            _copy.OneThirdHigh.BeginEdit();
-            _copy.OneThirdLow.BeginEdit();
-            _copy.OneOctaveHigh.BeginEdit();
-            _copy.OneOctaveLow.BeginEdit();
+            OneThirdHigh.BeginEdit();
+            OneThirdLow.BeginEdit();
+            OneOctaveHigh.BeginEdit();
+            OneOctaveLow.BeginEdit();
         }
 
         /// <summary>
@@ -449,8 +448,8 @@ namespace TordeZo.RoomAcoustics.Core
             {
                 Name = _copy._name;
                 ResultType = _copy._resultType;
-                // Cancelling is delegated to this instance's own sets, which BeginEdit above never
-                // started, so any restore depends on state those objects keep themselves.
+                // Cancelling is delegated to this instance's own sets, which restore the band
+                // values they kept at BeginEdit.
                 OneThirdHigh.CancelEdit();
                 OneThirdLow.CancelEdit();
                 OneOctaveHigh.CancelEdit();

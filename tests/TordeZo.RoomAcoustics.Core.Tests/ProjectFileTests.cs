@@ -147,6 +147,12 @@ namespace TordeZo.RoomAcoustics.Core.Tests
             Assert.Equal(1.0, fromXml.OneOctaveHigh[6]);
             Assert.Equal(-2.5, fromXml.OneThirdLow[20]);
             Assert.True(double.IsNaN(fromXml.OneThirdLow[19]));
+
+            // A cancelled edit in the library's grid restores the band values.
+            fromXml.BeginEdit();
+            fromXml.OneOctaveHigh[6] = 2.0;
+            fromXml.CancelEdit();
+            Assert.Equal(1.0, fromXml.OneOctaveHigh[6]);
         }
 
         [Fact]
@@ -166,6 +172,9 @@ namespace TordeZo.RoomAcoustics.Core.Tests
 
             Assert.Equal(("Tile", Locations.Wall, "200 mm", 0.75), (fromXml.Name, fromXml.Location, fromXml.Distance, fromXml.Nrc));
             Assert.Equal(new[] { 0.7, 0.6, 0.9 }, new[] { fromXml[3], fromXml[19], fromXml[21] });
+            // A copy keeps its own band values.
+            new SoundAbsorptionObject(fromXml)[3] = 0.1;
+            Assert.Equal(0.7, fromXml[3]);
 
             var viewModel = Project.New(StandardFamily.Rt60Iso3382);
             var target = new SoundAbsorptionObject();

@@ -111,6 +111,12 @@ namespace TordeZo.RoomAcoustics.Core.Tests
             Assert.Contains("Li = 20.0 dB", rating);
             Assert.DoesNotContain("Failed", rating);
             Assert.Equal(0, viewModel.Results.First(r => r != null && r.Block.Group == Group.Result).Data[20], 6);
+
+            // Bus2 rates 125 Hz … 6.3 kHz (13 … 31): a loud 80 Hz band (11) sets no maximum.
+            var bus2 = Project.New(StandardFamily.RtaGb50526);
+            bus2.RtaUsageType = RtaUsageType.Bus2;
+            Project.Import(bus2, "L1 seat 1", Project.RtaThirdOctaveReport(b => b == 11 ? 90 : Flat(70, 11, 33)(b)));
+            Assert.Equal(0, bus2.Results.First(r => r != null && r.Block.Group == Group.Result).Data[20], 6);
         }
     }
 }
