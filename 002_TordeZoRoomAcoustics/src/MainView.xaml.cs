@@ -1052,7 +1052,7 @@ namespace TordeZo.RoomAcoustics
                 var regex = new Regex(Regex.Escape(replace));
                 svg = regex.Replace(svg, $"{replace} a", 1, i);
                 var x1 = svg.IndexOf("\"", i, StringComparison.Ordinal);
-                var x2 = svg.IndexOf("\"", i, StringComparison.Ordinal);
+                var x2 = svg.IndexOf("\"", x1 + 1, StringComparison.Ordinal);
                 var y = double.Parse(svg.Substring(x1 + 1, x2 - 1 - x1), System.Globalization.CultureInfo.InvariantCulture);
                 y += deltaY;
                 svg = svg.Remove(x1 + 1, x2 - 1 - x1);

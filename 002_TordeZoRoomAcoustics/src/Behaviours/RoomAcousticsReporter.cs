@@ -121,8 +121,10 @@ namespace TordeZo.RoomAcoustics.Behaviours
 				try
 				{
 					// Failures to write are swallowed, so a failed save only loses the stored
-					// layout.
-					using (var streamWriter = new System.IO.StreamWriter(FilePath))
+					// layout. The folder does not exist yet on a first run.
+					var filePath = FilePath;
+					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filePath));
+					using (var streamWriter = new System.IO.StreamWriter(filePath))
 						XmlSerializer.Serialize(streamWriter, this);
 				}
 				catch

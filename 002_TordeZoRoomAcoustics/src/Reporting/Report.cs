@@ -571,7 +571,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                 // gives three extended entries.
                 var headerExtendedData = dataContext.ExtendedDataTable.Count >= 3
                     ? @"{0} {1} (Box f) = {2}"
-                    : @"{0}/{1} = {2}";
+                    : @"{0}/{1}";
                 var extendedDataTable =
                     dataContext.ExtendedDataTable.Select(x => x.Type).ToArray();
                 var extendedDataRow = new List<GridCell>
@@ -820,13 +820,13 @@ namespace TordeZo.RoomAcoustics.Reporting
                     {
                         var resultRowCells = new List<GridCell> {CreateGridCellFromResource(resultRow.Title + ":", 255)};
 
-                        // The row list is not reset between lines, so each further line adds its
-                        // cells to the previous ones and the row is printed again with them.
+                        // Each rating value prints one row, with the cells of all its lines.
                         foreach (var oneResultRow in resultRow.Lines)
                         {
                             resultRowCells.AddRange(CreateGridCellWithPassedFailedFromResource(oneResultRow, 255));
-                            AddGridRow(resultRowCells);
                         }
+
+                        AddGridRow(resultRowCells);
                     }
                 }
                 else

@@ -60,9 +60,13 @@ namespace TordeZo.RoomAcoustics.UI
 
         private int DecimalsAfterComma
         {
-            // Counts the characters after the first ".". "F1" gives 1, since IndexOf returns -1
-            // and the whole string is counted. "0.00" gives 2.
-            get { return StringFormat.Substring(StringFormat.IndexOf(".", StringComparison.InvariantCulture) + 1).Length; }
+            // Counts the characters after the first ".", so "0.00" gives 2. A format without "."
+            // gives the precision after its letter, so "F1" gives 1 and "N0" or "0" gives 0.
+            get
+            {
+                var dot = StringFormat.IndexOf(".", StringComparison.InvariantCulture);
+                return dot >= 0 ? StringFormat.Substring(dot + 1).Length : int.TryParse(StringFormat.Substring(1), out var precision) ? precision : 0;
+            }
         }
         #region Constructor
 

@@ -72,9 +72,13 @@ namespace TordeZo.RoomAcoustics.UI
 		private int DecimalsAfterComma
 		{
 			// Counts the characters after the first separator in StringFormat; "0.00" gives 2.
-			// Without a separator IndexOf returns -1, so the whole format length is counted, e.g.
-			// "0" gives 1.
-			get { return (StringFormat.Substring(StringFormat.IndexOf(Properties.Resources.Separator, System.StringComparison.Ordinal) + 1).Length); }
+			// Without a separator it is the precision after the format's letter, so "F1" gives 1
+			// and "0" gives 0.
+			get
+			{
+				var separator = StringFormat.IndexOf(Properties.Resources.Separator, System.StringComparison.Ordinal);
+				return separator >= 0 ? StringFormat.Substring(separator + 1).Length : int.TryParse(StringFormat.Substring(1), out var precision) ? precision : 0;
+			}
 		}
 
 		/// <summary>

@@ -24,7 +24,7 @@ namespace TordeZo.RoomAcoustics.UI
         /// <summary>
         /// A comma-separated list of integers. When set, every value snaps to the nearest entry.
         /// </summary>
-        public static readonly DependencyProperty ValidValuesProperty = DependencyProperty.Register("ValidValues", typeof(string), typeof(ValueBox), new PropertyMetadata(string.Empty));
+        public static readonly DependencyProperty ValidValuesProperty = DependencyProperty.Register("ValidValues", typeof(string), typeof(ValueBox), new PropertyMetadata(string.Empty, (d, e) => ((ValueBox)d)._validValues = null));
         #endregion
 
         #region Constructor
@@ -68,8 +68,8 @@ namespace TordeZo.RoomAcoustics.UI
 
         protected override void OnValueChanged(double oldValue, double newValue)
         {
-            // The list is parsed once, on the first value change, and never again. A later change
-            // to ValidValues has no effect, and an entry that is not an integer throws here.
+            // The list is parsed on the first value change after ValidValues is set, and an entry
+            // that is not an integer throws here.
             if (ValidValues != string.Empty && _validValues == null)
             {
                 _validValues = ValidValues.Split(',').Select(x => int.Parse(x)).ToList();
@@ -78,12 +78,14 @@ namespace TordeZo.RoomAcoustics.UI
             if (_validValues != null)
             {
                 // Snaps to the nearest valid entry, with ties going to the later one. With
-                // "100,200,400", 260 becomes 200. Setting Value runs this method again with an
-                // allowed value, and that pass still snaps, so the text box is not updated through
-                // the base path.
-                newValue = _validValues.Aggregate((x, y) => Math.Abs(x - newValue) < Math.Abs(y - newValue) ? x : y);
-                Value = newValue;
-                return;
+                // "100,200,400", 260 becomes 200. Setting Value runs this method again with the
+                // allowed value, and that pass goes on to the base path and the text box.
+                var snapped = _validValues.Aggregate((x, y) => Math.Abs(x - newValue) < Math.Abs(y - newValue) ? x : y);
+                if (snapped != newValue)
+                {
+                    Value = snapped;
+                    return;
+                }
             }
 
             base.OnValueChanged(oldValue, newValue);
@@ -94,8 +96,8 @@ namespace TordeZo.RoomAcoustics.UI
         {
             if (_textBox == null)
                 return;
-            // Shows a whole number with group separators, such as "1,000". The thousands separator
-            // can then break the int.Parse call when the text is read back.
+            // Shows a whole number with group separators, such as "1,000", which the parses below
+            // accept.
             _textBox.Text = Value.ToString("N0");
         }
 
@@ -137,7 +139,7 @@ namespace TordeZo.RoomAcoustics.UI
             int textBoxValue;
             try
             {
-                textBoxValue = int.Parse(_textBox.Text);
+                textBoxValue = int.Parse(_textBox.Text, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowThousands);
             }
             catch (Exception)
             {
@@ -153,7 +155,7 @@ namespace TordeZo.RoomAcoustics.UI
         {
             try
             {
-                var value = int.Parse(_textBox.Text);
+                var value = int.Parse(_textBox.Text, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowThousands);
                 // Skips a value that has not changed, so no snapping or change event runs.
                 if (value == Value)
                     return;
