@@ -12,34 +12,34 @@ namespace TordeZo.RoomAcoustics.Core
             double roomVolume,
             double roomSurface,
             RoomGeometry roomGeometry,
-            double length,
-            double width,
-            double height,
+            double floorArea,
+            double wallArea,
+            double ceilingArea,
             SpecimenType specimenType,
             double specimenArea,
             Weighting weighting,
-            double dryBulbTemperature,
-            double humidity,
-            double atmosphericPressure,
-            double slidingTemperature,
-            double measurementBoxVolume,
-            double comparisonBoxVolume,
+            double t1Temperature,
+            double t2Temperature,
+            double t1Humidity,
+            double t2Humidity,
+            double t1Pressure,
+            double t2Pressure,
             Unit unit,
             Mapping mapping,
             Formula formula,
             PredBasedOn predBasedOn,
             RoomCategory roomCategory,
-            double height2,
+            double roomHeight,
             Dictionary<Person, int> persons,
             ToleranceSetObject toleranceSetObject,
             IList<SoundAbsorptionObject> soundAbsorptionObjects,
             RtaResult iec61260RtaResult,
             Rt60Result rt60Result,
             RtaUsageType usageType,
-            int decN,
-            int coveragePct,
-            int minCoveragePct,
-            int confidencePct)
+            int singleValueMinIndex,
+            int singleValueMaxIndex,
+            int minFrequencyIndex,
+            int maxFrequencyIndex)
         {
             // Imperial input is converted once here, so every partition below only ever receives
             // metric values; lengths use the factor 0.3048 m per ft.
@@ -49,11 +49,11 @@ namespace TordeZo.RoomAcoustics.Core
                 roomVolume *= Math.Pow(0.3048, 3);
                 // Areas scale by the square: 100 ft² becomes about 9.29 m².
                 roomSurface *= Math.Pow(0.3048, 2);
-                height2 *= 0.3048;
-                // length, width and height carry the floor, wall and ceiling areas.
-                length *= Math.Pow(0.3048, 2);
-                width *= Math.Pow(0.3048, 2);
-                height *= Math.Pow(0.3048, 2);
+                roomHeight *= 0.3048;
+                // The floor, wall and ceiling areas scale the same way.
+                floorArea *= Math.Pow(0.3048, 2);
+                wallArea *= Math.Pow(0.3048, 2);
+                ceilingArea *= Math.Pow(0.3048, 2);
                 specimenArea *= Math.Pow(0.3048, 2);
                 // A new list of copied objects is built so the caller's collection is not modified
                 // by the conversion.
@@ -63,8 +63,8 @@ namespace TordeZo.RoomAcoustics.Core
                 }).ToList();
                 // Temperature is converted through the unit converter instead of a plain factor,
                 // because it needs an offset as well as a scale.
-                dryBulbTemperature = Units.TemperatureConverter(unit, Unit.Metric, dryBulbTemperature);
-                humidity = Units.TemperatureConverter(unit, Unit.Metric, humidity);
+                t1Temperature = Units.TemperatureConverter(unit, Unit.Metric, t1Temperature);
+                t2Temperature = Units.TemperatureConverter(unit, Unit.Metric, t2Temperature);
             }
 
             // Several standards share one partition type; the standard family is passed on only
@@ -73,39 +73,39 @@ namespace TordeZo.RoomAcoustics.Core
             {
                 case StandardFamily.Rt60Iso3382:
                 case StandardFamily.Rt60Iso33821:
-                    // Iso3382 variants get resolution, tolerance set and geometry dimensions, but
+                    // Iso3382 variants get resolution, tolerance set and location areas, but
                     // no room category or persons.
                     return new Rt60Iso3382Partition(measurements,
                         resolution,
                         roomVolume,
                         roomSurface,
                         roomGeometry,
-                        length,
-                        width,
-                        height,
+                        floorArea,
+                        wallArea,
+                        ceilingArea,
                         mapping,
                         formula,
                         predBasedOn,
                         toleranceSetObject,
                         soundAbsorptionObjects,
                         rt60Result,
-                        decN,
-                        coveragePct,
-                        minCoveragePct,
-                        confidencePct);
+                        singleValueMinIndex,
+                        singleValueMaxIndex,
+                        minFrequencyIndex,
+                        maxFrequencyIndex);
 
                 case StandardFamily.Rt60Din18041:
                 case StandardFamily.Rt60Asra37:
                 case StandardFamily.Rt60OeNormB81153:
-                    // Room category, persons and height2 are used only by this group of standards.
+                    // Room category, persons and roomHeight are used only by this group of standards.
                     return new Rt60Din18041Partition(measurements,
                         roomVolume,
                         roomSurface,
-                        height2,
+                        roomHeight,
                         roomGeometry,
-                        length,
-                        width,
-                        height,
+                        floorArea,
+                        wallArea,
+                        ceilingArea,
                         mapping,
                         formula,
                         predBasedOn,
@@ -113,19 +113,19 @@ namespace TordeZo.RoomAcoustics.Core
                         persons,
                         soundAbsorptionObjects,
                         rt60Result,
-                        decN,
-                        coveragePct,
-                        minCoveragePct,
-                        confidencePct);
+                        singleValueMinIndex,
+                        singleValueMaxIndex,
+                        minFrequencyIndex,
+                        maxFrequencyIndex);
 
                 case StandardFamily.RtaIec61260:
-                    return new RtaIec61260Partition(measurements, resolution, mapping, toleranceSetObject, iec61260RtaResult, decN, coveragePct);
+                    return new RtaIec61260Partition(measurements, resolution, mapping, toleranceSetObject, iec61260RtaResult, singleValueMinIndex, singleValueMaxIndex);
 
                 case StandardFamily.RtaGb50526:
-                    return new RtaGb50526Partition(measurements, mapping, usageType, decN, coveragePct);
+                    return new RtaGb50526Partition(measurements, mapping, usageType, singleValueMinIndex, singleValueMaxIndex);
 
                 case StandardFamily.RtaGb50371:
-                    // This partition gets no decN or coverage values, unlike RtaGb50526.
+                    // This partition gets no single-value frequency range, unlike RtaGb50526.
                     return new RtaGb50371Partition(measurements, mapping, usageType);
 
                 case StandardFamily.RtaIsoR1996:
@@ -141,23 +141,23 @@ namespace TordeZo.RoomAcoustics.Core
                         standardFamily,
                         iec61260RtaResult,
                         weighting,
-                        minCoveragePct,
-                        confidencePct);
+                        minFrequencyIndex,
+                        maxFrequencyIndex);
 
                 case StandardFamily.Rt60Iso354:
                 case StandardFamily.Rt60AstmC423:
-                    // Only the sound absorption standards take the climate values and box volumes;
+                    // Only the sound absorption standards take the T1 and T2 climate values;
                     // these stay in the units the caller gave, apart from the conversions above.
                     return new Rt60SoundAbsorptionPartition(measurements,
                         roomVolume,
                         specimenType,
                         specimenArea,
-                        dryBulbTemperature,
-                        humidity,
-                        atmosphericPressure,
-                        slidingTemperature,
-                        measurementBoxVolume,
-                        comparisonBoxVolume,
+                        t1Temperature,
+                        t2Temperature,
+                        t1Humidity,
+                        t2Humidity,
+                        t1Pressure,
+                        t2Pressure,
                         mapping,
                         standardFamily);
 

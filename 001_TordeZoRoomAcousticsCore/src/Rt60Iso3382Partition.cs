@@ -13,19 +13,19 @@ namespace TordeZo.RoomAcoustics.Core
         private readonly double _fl;
         private readonly double _wa;
         private readonly double _ce;
-        private readonly ToleranceSetObject _tsO;
+        private readonly ToleranceSetObject _toleranceSet;
         private readonly IList<SoundAbsorptionObject> _soundAbsorption;
         private readonly Rt60Result _rt;
         private readonly int _startIndex;
         private readonly int _endIndex;
-        private readonly int _nS;
-        private readonly int _nE;
+        private readonly int _minFrequencyIndex;
+        private readonly int _maxFrequencyIndex;
         private readonly Formula _formula;
         private readonly bool _t1;
 
-        private List<SoundAbsorptionObject> _activeSouArs;
-        private IGrouping<Locations, SoundAbsorptionObject>[] _soAdGr;
-        private Dictionary<Locations, double> _pRAdLo;
+        private List<SoundAbsorptionObject> _activeSoundAbsorption;
+        private IGrouping<Locations, SoundAbsorptionObject>[] _soundAbsorptionGroups;
+        private Dictionary<Locations, double> _locationAreas;
 
         private readonly List<double[]> _t1Meas;
         private readonly List<double[]> _t2Meas;
@@ -37,27 +37,27 @@ namespace TordeZo.RoomAcoustics.Core
         protected List<double[]> T1 => _t1Meas;
         protected List<double[]> T2 => _t2Meas;
 
-        internal Rt60Iso3382Partition(IList<Measurement> i, Resolution res, double v, double s, RoomGeometry roomGeometry,
-            double fl, double wa, double ce, Mapping mp, Formula fo, PredBasedOn pB, ToleranceSetObject tsO,
-            IList<SoundAbsorptionObject> soundAbsorption, Rt60Result rt, int nS, int nE, int nL, int nH)
-            : base(i, mp)
+        internal Rt60Iso3382Partition(IList<Measurement> measurements, Resolution resolution, double roomVolume, double roomArea, RoomGeometry roomGeometry,
+            double floorArea, double wallArea, double ceilingArea, Mapping mapping, Formula formula, PredBasedOn predBasedOn, ToleranceSetObject toleranceSet,
+            IList<SoundAbsorptionObject> soundAbsorption, Rt60Result rt60Result, int singleValueMinIndex, int singleValueMaxIndex, int minFrequencyIndex, int maxFrequencyIndex)
+            : base(measurements, mapping)
         {
-            _thirdOct = res == Resolution.OneThirdOctave;
-            _v = v;
-            _s = s;
+            _thirdOct = resolution == Resolution.OneThirdOctave;
+            _v = roomVolume;
+            _s = roomArea;
             _roomGeometry = roomGeometry;
-            _fl = fl;
-            _wa = wa;
-            _ce = ce;
-            _tsO = tsO;
+            _fl = floorArea;
+            _wa = wallArea;
+            _ce = ceilingArea;
+            _toleranceSet = toleranceSet;
             _soundAbsorption = soundAbsorption;
-            _rt = rt;
-            _startIndex = nS;
-            _endIndex = nE;
-            _nS = nL;
-            _nE = nH;
-            _formula = fo;
-            _t1 = pB == PredBasedOn.Measurement;
+            _rt = rt60Result;
+            _startIndex = singleValueMinIndex;
+            _endIndex = singleValueMaxIndex;
+            _minFrequencyIndex = minFrequencyIndex;
+            _maxFrequencyIndex = maxFrequencyIndex;
+            _formula = formula;
+            _t1 = predBasedOn == PredBasedOn.Measurement;
             _t1Meas = EnabledMeasurements(Group.T1);
             _t2Meas = EnabledMeasurements(Group.T2);
         }
@@ -89,9 +89,9 @@ namespace TordeZo.RoomAcoustics.Core
                 // One slot per band: 36 third-octave bands or 12 octave bands.
                 Pred = new double[_thirdOct ? 36 : 12];
 
-                _activeSouArs = _soundAbsorption.Where(x => x.Location != Locations.SingleObject && x.Surface != 0).ToList();
-                _soAdGr = _activeSouArs.GroupBy(x => x.Location).ToArray();
-                _pRAdLo = new Dictionary<Locations, double>
+                _activeSoundAbsorption = _soundAbsorption.Where(x => x.Location != Locations.SingleObject && x.Surface != 0).ToList();
+                _soundAbsorptionGroups = _activeSoundAbsorption.GroupBy(x => x.Location).ToArray();
+                _locationAreas = new Dictionary<Locations, double>
                 {
                     [Locations.Ceiling] = _ce,
                     [Locations.Wall] = _wa,
@@ -111,8 +111,8 @@ namespace TordeZo.RoomAcoustics.Core
                     // Bands where no absorber has a value keep the measured T1 unchanged.
                     if (_soundAbsorption.All(x => double.IsNaN(x[d2]) || x.Surface == 0))
                         continue;
-                    // The second argument is true only for bands between _nS and _nE inclusive.
-                    if (!ValidateSurface(d2, d >= _nS && !(d > _nE), _t1, _roomGeometry, _s, _pRAdLo, _activeSouArs, _soAdGr))
+                    // The second argument is true only for bands within the frequency range, ends included.
+                    if (!ValidateSurface(d2, d >= _minFrequencyIndex && !(d > _maxFrequencyIndex), _t1, _roomGeometry, _s, _locationAreas, _activeSoundAbsorption, _soundAbsorptionGroups))
                         Pred[d] = double.NaN;
                     else
                     {
@@ -131,8 +131,8 @@ namespace TordeZo.RoomAcoustics.Core
                             // when it is added back below.
                             a -= 4 * M[d] * _v / _s;
 
-                            double x0 = _activeSouArs.Where(x => !double.IsNaN(x[d2]) && x.Surface > 0).Sum(x => x.Surface);
-                            double y0 = _activeSouArs.Where(x => !double.IsNaN(x[d2]) && x.Surface < 0).Sum(x => -x.Surface);
+                            double x0 = _activeSoundAbsorption.Where(x => !double.IsNaN(x[d2]) && x.Surface > 0).Sum(x => x.Surface);
+                            double y0 = _activeSoundAbsorption.Where(x => !double.IsNaN(x[d2]) && x.Surface < 0).Sum(x => -x.Surface);
                             // Surfaces with positive area cover part of the room, so only S − x0
                             // keeps the existing absorption; once any negative area is present the
                             // whole S is kept.
@@ -143,7 +143,7 @@ namespace TordeZo.RoomAcoustics.Core
                         // share in S.
                         var y = _soundAbsorption.Where(x => x.Location == Locations.SingleObject && !double.IsNaN(x[d2]))
                             .Sum(x => x[d2] * x.Surface);
-                        a += _activeSouArs.Where(x => !double.IsNaN(x[d2])).Sum(x => x[d2] * x.Surface) + y;
+                        a += _activeSoundAbsorption.Where(x => !double.IsNaN(x[d2])).Sum(x => x[d2] * x.Surface) + y;
                         // At this point a is the total absorption area in m², air included.
                         a += 4 * M[d] * _v;
                         if (_formula == Formula.Eyring)
@@ -256,16 +256,16 @@ namespace TordeZo.RoomAcoustics.Core
                     break;
             }
 
-            High = _tsO.High == null || _tsO.High.Values.All(double.IsNaN)
+            High = _toleranceSet.High == null || _toleranceSet.High.Values.All(double.IsNaN)
                 ? null
                 : _thirdOct
-                    ? _tsO.High.Values
-                    : _tsO.High.Values.Where((x, i) => i % 3 == 1).ToArray();
-            Low = _tsO.Low == null || _tsO.Low.Values.All(double.IsNaN)
+                    ? _toleranceSet.High.Values
+                    : _toleranceSet.High.Values.Where((x, i) => i % 3 == 1).ToArray();
+            Low = _toleranceSet.Low == null || _toleranceSet.Low.Values.All(double.IsNaN)
                 ? null
                 : _thirdOct
-                    ? _tsO.Low.Values
-                    : _tsO.Low.Values.Where((x, i) => i % 3 == 1).ToArray();
+                    ? _toleranceSet.Low.Values
+                    : _toleranceSet.Low.Values.Where((x, i) => i % 3 == 1).ToArray();
 
             // Averaged over bands _startIndex through _endIndex inclusive. A null result gives
             // NaN.

@@ -12,15 +12,15 @@ namespace TordeZo.RoomAcoustics.Core
     /// </summary>
     internal class Rt60SoundAbsorptionPartition : Partition
     {
-        private readonly double _rm;
-        private readonly double _s;
-        private readonly SpecimenType _k;
-        private readonly double _t1;
-        private readonly double _t2;
-        private readonly double _h1;
-        private readonly double _h2;
-        private readonly double _p;
-        private readonly double _t;
+        private readonly double _volume;
+        private readonly double _surface;
+        private readonly SpecimenType _specimenType;
+        private readonly double _temperature1;
+        private readonly double _temperature2;
+        private readonly double _humidity1;
+        private readonly double _humidity2;
+        private readonly double _pressure1;
+        private readonly double _pressure2;
         private readonly StandardFamily _stdFamily;
         private readonly List<double[]> _t1Measures;
         private readonly List<double[]> _t2Measures;
@@ -45,7 +45,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// Letter for each reference point; repeated letters keep one occurrence in the shape
         /// indicator.
         /// </summary>
-        private readonly static Dictionary<int, string> ClassicDifferennceMarks = new Dictionary<int, string>
+        private readonly static Dictionary<int, string> ClassicDifferenceMarks = new Dictionary<int, string>
         {
             { 16, "L" }, { 19, "M" }, { 22, "M" }, { 25, "H" }, { 28, "H" }
         };
@@ -53,15 +53,15 @@ namespace TordeZo.RoomAcoustics.Core
         internal Rt60SoundAbsorptionPartition(IList<Measurement> measurements, double volume, SpecimenType type, double surface, double tempIn,
             double tempEx, double humIn, double humEx, double pressure, double pressureEx, Mapping mapping, StandardFamily stdFamily) : base(measurements, mapping)
         {
-            _rm = volume;
-            _s = surface;
-            _k = type;
-            _t1 = tempIn;
-            _t2 = tempEx;
-            _h1 = humIn;
-            _h2 = humEx;
-            _p = pressure;
-            _t = pressureEx;
+            _volume = volume;
+            _surface = surface;
+            _specimenType = type;
+            _temperature1 = tempIn;
+            _temperature2 = tempEx;
+            _humidity1 = humIn;
+            _humidity2 = humEx;
+            _pressure1 = pressure;
+            _pressure2 = pressureEx;
             _stdFamily = stdFamily;
             _t1Measures = EnabledMeasurements(Group.T1);
             _t2Measures = EnabledMeasurements(Group.T2);
@@ -107,23 +107,23 @@ namespace TordeZo.RoomAcoustics.Core
             if (_stdFamily == StandardFamily.Rt60Iso354)
             {
                 // Speed of sound linear in temperature; at 20 °C this gives 331 + 12 = 343 m/s.
-                double c1 = 331.0 + 0.6 * _t1;
-                double c2 = 331.0 + 0.6 * _t2;
+                double c1 = 331.0 + 0.6 * _temperature1;
+                double c2 = 331.0 + 0.6 * _temperature2;
                 AlphaS = new double[AvgT1.Length];
                 for (int i = 0; i < AvgT1.Length; i++)
                 {
                     double fm = Const.ExactMidBandFreq(i, 3);
                     // Dividing by Const.TenLog10E turns the attenuation into the per-metre
                     // coefficient m used in the 4·V·(m2 − m1) term.
-                    double m1 = AtmosphericAttenuation(_t1, _h1, _p, fm) / Const.TenLog10E;
-                    double m2 = AtmosphericAttenuation(_t2, _h2, _t, fm) / Const.TenLog10E;
+                    double m1 = AtmosphericAttenuation(_temperature1, _humidity1, _pressure1, fm) / Const.TenLog10E;
+                    double m2 = AtmosphericAttenuation(_temperature2, _humidity2, _pressure2, fm) / Const.TenLog10E;
                     // The absorption area is the difference between both rooms' terms, so the
                     // specimen's area is what remains once the empty room's absorption and the air
                     // absorption change are removed.
-                    double abs = 55.3 * _rm * (1.0 / (c2 * AvgT2[i]) - 1.0 / (c1 * AvgT1[i])) - 4.0 * _rm * (m2 - m1);
+                    double abs = 55.3 * _volume * (1.0 / (c2 * AvgT2[i]) - 1.0 / (c1 * AvgT1[i])) - 4.0 * _volume * (m2 - m1);
                     // A single object reports an area in m² with one decimal; surface specimens
                     // report a dimensionless coefficient with two.
-                    AlphaS[i] = Math.Round(abs / _s, _k == SpecimenType.SingleObject ? 1 : 2);
+                    AlphaS[i] = Math.Round(abs / _surface, _specimenType == SpecimenType.SingleObject ? 1 : 2);
                 }
                 AlphaP = new double[AvgT1.Length];
                 for (int i = 0; i < AvgT1.Length; i++)
@@ -136,7 +136,7 @@ namespace TordeZo.RoomAcoustics.Core
                         AlphaP[i] = (AlphaS[i-1] + AlphaS[i] + AlphaS[i+1]) / 3.0;
                         // Surface specimens are rounded to the nearest 0.05 and capped at 1.0;
                         // e.g. bands 0.82, 0.91, 0.97 give 0.9.
-                        AlphaP[i] = _k == SpecimenType.SingleObject ? Math.Round(AlphaP[i], 1) : Math.Min(Round(AlphaP[i], 0.05), 1.0);
+                        AlphaP[i] = _specimenType == SpecimenType.SingleObject ? Math.Round(AlphaP[i], 1) : Math.Min(Round(AlphaP[i], 0.05), 1.0);
                     }
                     else
                     {
@@ -149,8 +149,8 @@ namespace TordeZo.RoomAcoustics.Core
             else
             {
                 // Speed of sound from absolute temperature; at 20 °C, 20.047·√293.15 ≈ 343.2 m/s.
-                double c1 = 20.047 * Math.Sqrt(273.15 + _t1);
-                double c2 = 20.047 * Math.Sqrt(273.15 + _t2);
+                double c1 = 20.047 * Math.Sqrt(273.15 + _temperature1);
+                double c2 = 20.047 * Math.Sqrt(273.15 + _temperature2);
                 AlphaS = new double[AvgT1.Length];
                 for (int i = 0; i < AvgT1.Length; i++)
                 {
@@ -164,29 +164,29 @@ namespace TordeZo.RoomAcoustics.Core
                     // keep the zero set above.
                     if (i >= 22) //below 1000 Hz, air absorption is 0!
                     {
-                        m1 = c1 * AtmosphericAttenuation(_t1, _h1, _p, fm);
-                        metm2 = c2 * AtmosphericAttenuation(_t2, _h2, _t, fm);
+                        m1 = c1 * AtmosphericAttenuation(_temperature1, _humidity1, _pressure1, fm);
+                        metm2 = c2 * AtmosphericAttenuation(_temperature2, _humidity2, _pressure2, fm);
                     }
                     double b = m - m1;
                     double b2 = m2 - metm2;
                     // 0.921 = 8·ln10/20, turning the decay rate into absorption area with V in the
                     // numerator and c in the denominator.
-                    double am1 = (0.921 * _rm * b) / c1;
-                    double am2 = (0.921 * _rm * b2) / c2;
+                    double am1 = (0.921 * _volume * b) / c1;
+                    double am2 = (0.921 * _volume * b2) / c2;
                     double abs = am2 - am1;
-                    AlphaS[i] = Math.Round(abs / _s, 2);
+                    AlphaS[i] = Math.Round(abs / _surface, 2);
                 }
             }
 
             Results.Add(new Calculation(CalculationType.RT60, new Block(Group.T1, 0), unit: "s", vals: AvgT1, mapping: Mapping));
             Results.Add(new Calculation(CalculationType.RT60, new Block(Group.T2, 0), unit: "s", vals: AvgT2, mapping: Mapping));
-            string unit = _k == SpecimenType.SingleObject ? "m²" : "";
-            Group group = _k == SpecimenType.SingleObject ? Group.EquivalentAbsorptionArea : _stdFamily == StandardFamily.Rt60Iso354 ? Group.AlphaS : Group.AlphaSab;
+            string unit = _specimenType == SpecimenType.SingleObject ? "m²" : "";
+            Group group = _specimenType == SpecimenType.SingleObject ? Group.EquivalentAbsorptionArea : _stdFamily == StandardFamily.Rt60Iso354 ? Group.AlphaS : Group.AlphaSab;
             Results.Add(new Calculation(CalculationType.Coefficient, new Block(group, 0), unit: unit, vals: AlphaS, mapping: Mapping, isSummary: true));
-            group = _k == SpecimenType.SingleObject ? Group.EquivalentAbsorptionArea : Group.AlphaP;
+            group = _specimenType == SpecimenType.SingleObject ? Group.EquivalentAbsorptionArea : Group.AlphaP;
             // Null on the non-ISO path still adds an entry so result positions stay fixed.
             Results.Add(AlphaP == null ? null : new Calculation(CalculationType.Coefficient, new Block(group, 0), unit: unit, vals: AlphaP, mapping: Mapping));
-            if (_k != SpecimenType.SingleObject)
+            if (_specimenType != SpecimenType.SingleObject)
             {
                 Rating();
             }
@@ -222,14 +222,14 @@ namespace TordeZo.RoomAcoustics.Core
 
             string value = $"α_{{w}} = {alphaW:0.00}";
             string points = string.Empty;
-            foreach (int position in ClassicDifferennceMarks.Keys)
+            foreach (int position in ClassicDifferenceMarks.Keys)
             {
                 // A band exceeding the shifted curve by 0.25 or more adds its letter; rounding to
                 // three decimals keeps 0.25 from failing on floating-point noise.
                 if (Math.Round(AlphaP[position] - ClassicMarkPoints[position] + delta, 3) >= 0.25 &&
-                    !points.EndsWith(ClassicDifferennceMarks[position]))
+                    !points.EndsWith(ClassicDifferenceMarks[position]))
                 {
-                    points += ClassicDifferennceMarks[position];
+                    points += ClassicDifferenceMarks[position];
                 }
             }
             if (!string.IsNullOrEmpty(points))

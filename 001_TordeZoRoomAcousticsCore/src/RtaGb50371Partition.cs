@@ -30,15 +30,15 @@ namespace TordeZo.RoomAcoustics.Core
         internal double[] AvgL1, AvgL2, Diff, Result;
         public static RtaUsageType[] Gb50371RtaUsageTypes = { RtaUsageType.Art1, RtaUsageType.Art2, RtaUsageType.Multi1, RtaUsageType.Multi2, RtaUsageType.Conf1, RtaUsageType.Conf2 };
 
-        private readonly List<double[]> _i1Measures;
-        private readonly List<double[]> _i2Measures;
+        private readonly List<double[]> _l1Measures;
+        private readonly List<double[]> _l2Measures;
 
         private int _minRelevantFreqIndex, _maxRelevantFreqIndex;
 
         private double _referenceLevel;
 
-        protected List<double[]> L1 => _i1Measures;
-        protected List<double[]> L2 => _i2Measures;
+        protected List<double[]> L1 => _l1Measures;
+        protected List<double[]> L2 => _l2Measures;
 
         internal RtaGb50371Partition(IList<Measurement> measurements, Mapping mapping, RtaUsageType usageType) : base(measurements, mapping)
         {
@@ -123,8 +123,8 @@ namespace TordeZo.RoomAcoustics.Core
                 }
             };
             _usageType = usageType;
-            _i1Measures = EnabledMeasurements(Group.L1);
-            _i2Measures = EnabledMeasurements(Group.L2);
+            _l1Measures = EnabledMeasurements(Group.L1);
+            _l2Measures = EnabledMeasurements(Group.L2);
         }
 
         protected override bool EnoughData()
@@ -202,11 +202,11 @@ namespace TordeZo.RoomAcoustics.Core
                 Const.Frequencies[_maxRelevantFreqIndex],
                 avg);
             // Values are negative limits, so a gain at or above, say, −8 dB passes.
-            bool tgPasssed = avg >= _tolerance[_usageType];
-            string tgNote = $"{(tgPasssed ? Resources.Text_Passed : Resources.Text_Failed)} (>= {_tolerance[_usageType]})";
+            bool tgPassed = avg >= _tolerance[_usageType];
+            string tgNote = $"{(tgPassed ? Resources.Text_Passed : Resources.Text_Failed)} (>= {_tolerance[_usageType]})";
             RatingValues.Add(new RatingValues(Resources.Text_TransmissionGain,
                 new List<RatingValue>
-                    { new RatingValue { Value = tgValue, Passed = tgPasssed, Note = tgNote } }));
+                    { new RatingValue { Value = tgValue, Passed = tgPassed, Note = tgNote } }));
 
             var list = new List<RatingValue>();
             foreach (var kv in _bandwidthTolerance[_usageType])

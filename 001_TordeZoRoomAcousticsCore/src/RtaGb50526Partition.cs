@@ -19,7 +19,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 评价曲线
         /// </summary>
-        private readonly Dictionary<RtaUsageType, double[]> _eccm = new Dictionary<RtaUsageType, double[]>
+        private readonly Dictionary<RtaUsageType, double[]> _evaluationCurves = new Dictionary<RtaUsageType, double[]>
         {
             {RtaUsageType.Bus1, new[]{ double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, -25d, -20d, -15d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -10d, -15d, -20d, -25d, double.NaN, double.NaN }},
             {RtaUsageType.Bus2, new[]{ double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, -27d, -22d, -17d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -12d, -17d, -22d, -27d, double.NaN, double.NaN, double.NaN, double.NaN }},
@@ -31,17 +31,17 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 评价曲线的类型
         /// </summary>
-        private readonly RtaUsageType _uctp;
+        private readonly RtaUsageType _usageType;
 
         /// <summary>
         /// 噪声源开启与频谱分析测量点之间的关联关系
         /// </summary>
-        private readonly List<double[]> _tpl1;
+        private readonly List<double[]> _l1Measures;
 
         /// <summary>
         /// 背景噪声与频谱分析测量点之间的关联关系
         /// </summary>
-        private readonly List<double[]> _tpl2;
+        private readonly List<double[]> _l2Measures;
 
         /// <summary>
         /// 频谱分析结果关联的起始频率索引
@@ -67,13 +67,13 @@ namespace TordeZo.RoomAcoustics.Core
         /// 噪声源开启与频谱分析测量点之间
         /// </summary>
         protected List<double[]> L1
-        { get { return _tpl1; } }
+        { get { return _l1Measures; } }
 
         /// <summary>
         /// 背景噪声与频谱分析测量点之间
         /// </summary>
         protected List<double[]> L2
-        { get { return _tpl2; } }
+        { get { return _l2Measures; } }
 
         /// <summary>
         /// 噪声源开启与频谱分析测量点之间的平均值
@@ -102,11 +102,11 @@ namespace TordeZo.RoomAcoustics.Core
         /// <param name="endIndex">频谱分析结果关联的终止频率</param>
         internal RtaGb50526Partition(IList<Measurement> measurements, Mapping map, RtaUsageType usage, int startIndex, int endIndex) : base(measurements, map)
         {
-            _uctp = usage;
+            _usageType = usage;
             _startFrequencyIndex = startIndex;
             _endFrequencyIndex = endIndex;
-            _tpl1 = EnabledMeasurements(Group.L1);
-            _tpl2 = EnabledMeasurements(Group.L2);
+            _l1Measures = EnabledMeasurements(Group.L1);
+            _l2Measures = EnabledMeasurements(Group.L2);
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace TordeZo.RoomAcoustics.Core
             }
             // Low shares the dictionary's array rather than a copy, so writing into Low alters the
             // stored curve for later partitions of this instance.
-            Low = _eccm[_uctp];
+            Low = _evaluationCurves[_usageType];
             TestResults();
 
             GetResults();
@@ -302,17 +302,17 @@ namespace TordeZo.RoomAcoustics.Core
             // and yields 0, so it has no limit.
             if (a == ACb.La)
             {
-                if (_uctp == RtaUsageType.Bus1 || _uctp == RtaUsageType.Bus2)
+                if (_usageType == RtaUsageType.Bus1 || _usageType == RtaUsageType.Bus2)
                 {
                     return 83;
                 }
-                else if (_uctp == RtaUsageType.Bg1 || _uctp == RtaUsageType.Bg2)
+                else if (_usageType == RtaUsageType.Bg1 || _usageType == RtaUsageType.Bg2)
                 {
                     return 80;
                 }
             }
 
-            switch (_uctp)
+            switch (_usageType)
             {
                 case RtaUsageType.Bus1:
                 case RtaUsageType.Bg1:
@@ -345,7 +345,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// </summary>
         private int CalculateHighValue()
         {
-            switch (_uctp)
+            switch (_usageType)
             {
                 case RtaUsageType.Bus1:
                 case RtaUsageType.Bg1: return 11;
@@ -361,7 +361,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// </summary>
         private int CalculateLowValue()
         {
-            switch (_uctp)
+            switch (_usageType)
             {
                 case RtaUsageType.Bus1:
                 case RtaUsageType.Bg1: return 33;

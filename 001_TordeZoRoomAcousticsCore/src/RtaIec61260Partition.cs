@@ -44,17 +44,17 @@ namespace TordeZo.RoomAcoustics.Core
 
             // A tolerance made only of NaN is treated as absent so no empty curve is drawn.
             if (ToleranceSetObject.High == null || ToleranceSetObject.High.Values.All(double.IsNaN)) High = null;
-            else High = _is13 ? ToleranceSetObject.High.Values : ToleranceSetObject.High.Values.Where((x, i) => i % 3 == 1).ToArray();
+            else High = _thirdOctave ? ToleranceSetObject.High.Values : ToleranceSetObject.High.Values.Where((x, i) => i % 3 == 1).ToArray();
 
             if (ToleranceSetObject.Low == null || ToleranceSetObject.Low.Values.All(double.IsNaN)) Low = null;
-            else Low = _is13 ? ToleranceSetObject.Low.Values : ToleranceSetObject.Low.Values.Where((x, i) => i % 3 == 1).ToArray();
+            else Low = _thirdOctave ? ToleranceSetObject.Low.Values : ToleranceSetObject.Low.Values.Where((x, i) => i % 3 == 1).ToArray();
 
             double r1 = AggregateResult(AvgL1, _startFrequencyIndex, _endFrequencyIndex);
             double r2 = AggregateResult(AvgL2, _startFrequencyIndex, _endFrequencyIndex);
             double rc = AggregateResult(Calc, _startFrequencyIndex, _endFrequencyIndex);
             // The frequency table must match the resolution so the start and end indices point at
             // the same bands used for the aggregation above.
-            var frequencies = _is13 ? Const.Frequencies : Const.OctaveFrequencies;
+            var frequencies = _thirdOctave ? Const.Frequencies : Const.OctaveFrequencies;
             // The second level slot is NaN because this partition has no value for it.
             SingleValue = new FrequencyRangeValue(frequencies[_startFrequencyIndex], frequencies[_endFrequencyIndex], r1, double.NaN, r2, rc);
             
@@ -67,7 +67,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// </summary>
         private double[] CalcFunc()
         {
-            switch (_uctMode)
+            switch (_rtaResult)
             {
                 case RtaResult.Sum: return LogSum(AvgL1, AvgL2);
                 case RtaResult.Corr: return LogDiff(AvgL1, AvgL2);
@@ -86,7 +86,7 @@ namespace TordeZo.RoomAcoustics.Core
             // list.
             Results.Add(null);
             Results.Add(AvgL2 == null ? null : new Calculation(CalculationType.RTA, new Block(Group.L2, 0), "dB", AvgL2, Mapping, true, null));
-            Results.Add(Calc == null ? null : new Calculation(CalculationType.RTA, new Block(RtaResults.GetGroup(_uctMode), 0), "dB", Calc, Mapping, true, null));
+            Results.Add(Calc == null ? null : new Calculation(CalculationType.RTA, new Block(RtaResults.GetGroup(_rtaResult), 0), "dB", Calc, Mapping, true, null));
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 是否为1/3倍频程
         /// </summary>
-        private readonly bool _is13;
+        private readonly bool _thirdOctave;
 
         /// <summary>
         /// 所使用的公差对象
@@ -135,7 +135,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 计算频谱统计值时使用的结果类型
         /// </summary>
-        private readonly RtaResult _uctMode;
+        private readonly RtaResult _rtaResult;
 
         /// <summary>
         /// 计算频谱统计值时的起始频谱索引
@@ -150,24 +150,24 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// L1组中启用的测量数据
         /// </summary>
-        private readonly List<double[]> _tpl1;
+        private readonly List<double[]> _l1Measures;
 
         /// <summary>
         /// L2组中启用的测量数据
         /// </summary>
-        private readonly List<double[]> _tpl2;
+        private readonly List<double[]> _l2Measures;
 
         /// <summary>
         /// L1组中启用的测量数据
         /// </summary>
         protected List<double[]> L1
-        { get { return _tpl1; } }
+        { get { return _l1Measures; } }
 
         /// <summary>
         /// L2组中启用的测量数据
         /// </summary>
         protected List<double[]> L2
-        { get { return _tpl2; } }
+        { get { return _l2Measures; } }
 
         /// <summary>
         /// L1组测量数据的平均值
@@ -187,23 +187,23 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 初始化IEC61260测量点分区块
         /// </summary>
-        /// <param name="m0">测量数据</param>
-        /// <param name="n">频谱分辨率</param>
-        /// <param name="map">映射关系</param>
+        /// <param name="measurements">测量数据</param>
+        /// <param name="resolution">频谱分辨率</param>
+        /// <param name="mapping">映射关系</param>
         /// <param name="tolerance">所使用的公差</param>
-        /// <param name="u">计算频谱统计值时使用的结果类型</param>
-        /// <param name="s">计算频谱统计值时的起始频谱索引</param>
-        /// <param name="e">计算频谱统计值时的终止频谱索引</param>
-        internal RtaIec61260Partition(IList<Measurement> m0, Resolution n, Mapping map, ToleranceSetObject tolerance, RtaResult u, int s, int e) : base(m0, map)
+        /// <param name="rtaResult">计算频谱统计值时使用的结果类型</param>
+        /// <param name="startIndex">计算频谱统计值时的起始频谱索引</param>
+        /// <param name="endIndex">计算频谱统计值时的终止频谱索引</param>
+        internal RtaIec61260Partition(IList<Measurement> measurements, Resolution resolution, Mapping mapping, ToleranceSetObject tolerance, RtaResult rtaResult, int startIndex, int endIndex) : base(measurements, mapping)
         {
             // Any resolution other than 1/3 octave is treated as octave.
-            _is13 = n == Resolution.OneThirdOctave;
+            _thirdOctave = resolution == Resolution.OneThirdOctave;
             ToleranceSetObject = tolerance;
-            _uctMode = u;
-            _startFrequencyIndex = s;
-            _endFrequencyIndex = e;
-            _tpl1 = EnabledMeasurements(Group.L1);
-            _tpl2 = EnabledMeasurements(Group.L2);
+            _rtaResult = rtaResult;
+            _startFrequencyIndex = startIndex;
+            _endFrequencyIndex = endIndex;
+            _l1Measures = EnabledMeasurements(Group.L1);
+            _l2Measures = EnabledMeasurements(Group.L2);
         }
     }
 }
