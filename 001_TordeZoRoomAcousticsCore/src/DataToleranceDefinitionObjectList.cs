@@ -22,12 +22,12 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// Deserializes the specified string.
         /// </summary>
-        /// <param name="i">The string to deserialize.</param>
+        /// <param name="json">The string to deserialize.</param>
         /// <returns>The list of <see cref="DataToleranceDefinitionObject"/>s.</returns>
-        public static List<DataToleranceDefinitionObject> Deserialize(string i)
+        public static List<DataToleranceDefinitionObject> Deserialize(string json)
         {
             // The text "null" yields a null list rather than an empty one; malformed JSON throws.
-            return JsonConvert.DeserializeObject<List<DataToleranceDefinitionObject>>(i);
+            return JsonConvert.DeserializeObject<List<DataToleranceDefinitionObject>>(json);
         }
     }
 }

@@ -29,13 +29,13 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// Gets the character of the given weighting.
         /// </summary>
-        /// <param name="i">The origin weighting.</param>
+        /// <param name="weighting">The origin weighting.</param>
         /// <returns>The character.</returns>
-        public static char ToChar(this Weighting i)
+        public static char ToChar(this Weighting weighting)
         {
             // These letters are what WeightingCalculator.Calculate and DataMeasurement.InferLevel
             // take; values outside the enum throw rather than map to a default letter.
-            switch (i)
+            switch (weighting)
             {
                 case Weighting.AWeighting:
                     return 'A';
@@ -44,7 +44,7 @@ namespace TordeZo.RoomAcoustics.Core
                 case Weighting.ZWeighting:
                     return 'Z';
                 default:
-                    throw new System.ArgumentOutOfRangeException("weighting", i, null);
+                    throw new System.ArgumentOutOfRangeException("weighting", weighting, null);
             }
         }
     }

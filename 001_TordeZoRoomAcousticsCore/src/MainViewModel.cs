@@ -332,8 +332,8 @@ namespace TordeZo.RoomAcoustics.Core
 		/// <summary>
 		/// This is called on the application settings
 		/// </summary>
-		/// <param name="i"></param>
-		public void UpdateSettings(ProjectSettings i)
+		/// <param name="settings"></param>
+		public void UpdateSettings(ProjectSettings settings)
 		{
 			var weighting = Settings.Weighting;
 			var unit = Settings.Unit;
@@ -341,7 +341,7 @@ namespace TordeZo.RoomAcoustics.Core
 			var t2 = T2Temperature;
 			// The old weighting, unit and temperatures are captured before CopyFrom overwrites the
 			// settings, so they can be converted below.
-			Settings.CopyFrom(i, true);
+			Settings.CopyFrom(settings, true);
 
 			Blocks.Assignable = Blocks.GetAssignable(StandardFamily, Settings.PredBasedOn);
 
@@ -1398,7 +1398,7 @@ namespace TordeZo.RoomAcoustics.Core
 				if (selectedItems is null || selectedItems.Count == 0 || selectedItems.Contains(measurement))
 					measurement.Series.Color = measurement.Color;
 				else
-					measurement.Series.Color = OscAlpha(measurement.Color);
+					measurement.Series.Color = Faded(measurement.Color);
 				measurement.Series.MarkerFill = measurement.Series.Color;
 				measurement.Series.MarkerStroke = measurement.Series.Color;
 			}
@@ -1627,24 +1627,24 @@ namespace TordeZo.RoomAcoustics.Core
 				RatingValues.Add(ratingValues);
 		}
 
-		public void AddNewMaterial(SoundAbsorptionObject i)
+		public void AddNewMaterial(SoundAbsorptionObject material)
 		{
-			i.PropertyChanged += MaterialsPropertyChanged;
-			Materials.Add(i);
+			material.PropertyChanged += MaterialsPropertyChanged;
+			Materials.Add(material);
 			Calculate();
 		}
 
-		public void RemoveMaterial(SoundAbsorptionObject i)
+		public void RemoveMaterial(SoundAbsorptionObject material)
 		{
-			i.PropertyChanged -= MaterialsPropertyChanged;
-			Materials.Remove(i);
+			material.PropertyChanged -= MaterialsPropertyChanged;
+			Materials.Remove(material);
 			Calculate();
 		}
 
 		private void ApplyPlotLineSeriesMarkers(LineSeries lineSeries)
 		{
-			// The empty check prevents out-of-range access in CountValidValues.
-			if (lineSeries.Points.Count != 0 && CountValidValues(lineSeries.Points, Settings.MinFrequencyIndex, Settings.MaxFrequencyIndex))
+			// The empty check prevents out-of-range access in HasIsolatedValue.
+			if (lineSeries.Points.Count != 0 && HasIsolatedValue(lineSeries.Points, Settings.MinFrequencyIndex, Settings.MaxFrequencyIndex))
 			{
 				lineSeries.MarkerSize = 2;
 				lineSeries.MarkerType = MarkerType.Circle;
@@ -1654,17 +1654,17 @@ namespace TordeZo.RoomAcoustics.Core
 		}
 
 		/// <summary>
-		/// True if between x and y, both included, there is a valid value whose neighbours are NaN
+		/// True if between from and to, both included, there is a valid value whose neighbours are NaN
 		/// </summary>
-		private static bool CountValidValues(IReadOnlyList<DataPoint> data, int x, int y)
+		private static bool HasIsolatedValue(IReadOnlyList<DataPoint> data, int from, int to)
 		{
-			for (var i = x; i <= y; i++)
+			for (var i = from; i <= to; i++)
 			{
 				// True only for a point whose neighbours on both sides are NaN, or whose range
 				// edge stands in for a neighbour. Such an isolated point draws no line segment, so
-				// it needs a marker to be visible. When i > x the point at i - 1 must exist, and
-				// when i < y the point at i + 1 must exist.
-				if ((i == x || double.IsNaN(data[i - 1].Y)) && !double.IsNaN(data[i].Y) && (i == y || double.IsNaN(data[i + 1].Y)))
+				// it needs a marker to be visible. When i > from the point at i - 1 must exist, and
+				// when i < to the point at i + 1 must exist.
+				if ((i == from || double.IsNaN(data[i - 1].Y)) && !double.IsNaN(data[i].Y) && (i == to || double.IsNaN(data[i + 1].Y)))
 					return true;
 			}
 
@@ -1818,7 +1818,7 @@ namespace TordeZo.RoomAcoustics.Core
 						CanTrackerInterpolatePoints = false,
 						MarkerSize = measurement.Series.MarkerSize,
 						MarkerType = measurement.Series.MarkerType,
-						Color = OscAlpha(measurement.Color)
+						Color = Faded(measurement.Color)
 					};
 					series.Points.AddRange(measurement.Data.Select((t, i) => new DataPoint(i, t)));
 					series.MarkerFill = series.Color;
@@ -1869,7 +1869,7 @@ namespace TordeZo.RoomAcoustics.Core
 					continue;
 				if (!(series.Tag is Measurement m))
 					continue;
-				series.Color = measurement == m ? OxyColors.Black : OscAlpha(m.Color);
+				series.Color = measurement == m ? OxyColors.Black : Faded(m.Color);
 				series.MarkerFill = series.Color;
 				series.MarkerStroke = series.Color;
 			}
@@ -1885,7 +1885,7 @@ namespace TordeZo.RoomAcoustics.Core
 					continue;
 				if (!(series.Tag is Measurement m))
 					continue;
-				series.Color = OscAlpha(m.Color);
+				series.Color = Faded(m.Color);
 				series.MarkerFill = series.Color;
 				series.MarkerStroke = series.Color;
 			}
@@ -2472,7 +2472,7 @@ namespace TordeZo.RoomAcoustics.Core
 		/// <summary>
 		/// Converts the original color with an alpha of 50
 		/// </summary>
-		private static OxyColor OscAlpha(OxyColor original)
+		private static OxyColor Faded(OxyColor original)
 		{
 			return OxyColor.FromAColor(50, original);
 		}

@@ -189,7 +189,7 @@ namespace TordeZo.RoomAcoustics.Core
                 aAvg1Pow10[i1] = Pow10Div10(aAvg1[i1]);
             }
 
-            int maxMinDiff = Threshold(ACb.Difference);
+            int maxMinDiff = Threshold(Criterion.Difference);
             // A zero threshold means the curve type has no limit, so only the value is shown
             // without pass/fail.
             bool showMaxMinDiff = maxMinDiff != 0;
@@ -215,7 +215,7 @@ namespace TordeZo.RoomAcoustics.Core
             RatingValues.Add(new RatingValues(Resources.Text_SoundFieldIrregularity, new List<RatingValue> { val1 }));
 
 
-            int laThreshold = Threshold(ACb.La);
+            int laThreshold = Threshold(Criterion.La);
             bool showLaThreshold = laThreshold != 0;
             // The levels are energy averaged (assumed from the 10^(L/10) values and their count),
             // so two points at 80 and 90 dB give about 87.4 dB rather than 85 dB.
@@ -247,7 +247,7 @@ namespace TordeZo.RoomAcoustics.Core
                     aAvg2[i2] = AggregateResult(L2[i2], _startFrequencyIndex, _endFrequencyIndex);
                 }
 
-                int liThreshold = Threshold(ACb.Li);
+                int liThreshold = Threshold(Criterion.Li);
                 bool showLiThreshold = liThreshold != 0;
                 // The leak-out attenuation is the absolute gap between the loudest L2 point and
                 // the L1 energy average, for example 86.0 dB against 62.5 dB gives 23.5 dB.
@@ -296,11 +296,11 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 判断阈值
         /// </summary>
-        private int Threshold(ACb a)
+        private int Threshold(Criterion criterion)
         {
             // La thresholds are decided here by curve type; Bus3 falls through to the switch below
             // and yields 0, so it has no limit.
-            if (a == ACb.La)
+            if (criterion == Criterion.La)
             {
                 if (_usageType == RtaUsageType.Bus1 || _usageType == RtaUsageType.Bus2)
                 {
@@ -316,20 +316,20 @@ namespace TordeZo.RoomAcoustics.Core
             {
                 case RtaUsageType.Bus1:
                 case RtaUsageType.Bg1:
-                    switch (a)
+                    switch (criterion)
                     {
-                        case ACb.Difference: return 10;
-                        case ACb.Li: return 15;
-                        case ACb.La: return 0;
+                        case Criterion.Difference: return 10;
+                        case Criterion.Li: return 15;
+                        case Criterion.La: return 0;
                         default: return 0;
                     }
                 case RtaUsageType.Bus2:
                 case RtaUsageType.Bg2:
-                    switch (a)
+                    switch (criterion)
                     {
-                        case ACb.Difference: return 12;
-                        case ACb.Li: return 12;
-                        case ACb.La: return 0;
+                        case Criterion.Difference: return 12;
+                        case Criterion.Li: return 12;
+                        case Criterion.La: return 0;
                         default: return 0;
                     }
                 case RtaUsageType.Bus3:
@@ -402,7 +402,7 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// 指定用于计算的固定值
         /// </summary>
-        enum ACb { Difference, La, Li }
+        enum Criterion { Difference, La, Li }
         #endregion
     }
 }

@@ -90,16 +90,16 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// New Copy from class
         /// </summary>
-        public ToleranceDefinitionObject(DataToleranceDefinitionObject i)
+        public ToleranceDefinitionObject(DataToleranceDefinitionObject data)
         {
-            Name = i.Name;
-            ResultType = i.Measurement;
+            Name = data.Name;
+            ResultType = data.Measurement;
             // Each data set is wrapped with its explicit High or Low type, because the data object
             // itself carries no such marker.
-            OneOctaveHigh = new ToleranceObject(i.OneOctaveHigh, ToleranceType.High);
-            OneThirdHigh = new ToleranceObject(i.OneThirdHigh, ToleranceType.High);
-            OneOctaveLow = new ToleranceObject(i.OneOctaveLow, ToleranceType.Low);
-            OneThirdLow = new ToleranceObject(i.OneThirdLow, ToleranceType.Low);
+            OneOctaveHigh = new ToleranceObject(data.OneOctaveHigh, ToleranceType.High);
+            OneThirdHigh = new ToleranceObject(data.OneThirdHigh, ToleranceType.High);
+            OneOctaveLow = new ToleranceObject(data.OneOctaveLow, ToleranceType.Low);
+            OneThirdLow = new ToleranceObject(data.OneThirdLow, ToleranceType.Low);
         }
 
         /// <summary>
@@ -119,16 +119,16 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// New Copy from class
         /// </summary>
-        public ToleranceDefinitionObject(ToleranceDefinitionObject i)
+        public ToleranceDefinitionObject(ToleranceDefinitionObject source)
         {
-            Name = i.Name;
-            ResultType = i.ResultType;
+            Name = source.Name;
+            ResultType = source.ResultType;
             // The four tolerance objects are shared with the source, not duplicated; editing band
             // values through either instance changes both.
-            OneOctaveHigh = i.OneOctaveHigh;
-            OneThirdHigh = i.OneThirdHigh;
-            OneOctaveLow = i.OneOctaveLow;
-            OneThirdLow = i.OneThirdLow;
+            OneOctaveHigh = source.OneOctaveHigh;
+            OneThirdHigh = source.OneThirdHigh;
+            OneOctaveLow = source.OneOctaveLow;
+            OneThirdLow = source.OneThirdLow;
         }
 
         /// <summary>

@@ -138,10 +138,10 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// Initializes a new instance of the <see cref="ToleranceObject" /> class.
         /// </summary>
-        /// <param name="i">The type of tolerance.</param>
-        public ToleranceObject(ToleranceType i)
+        /// <param name="type">The type of tolerance.</param>
+        public ToleranceObject(ToleranceType type)
         {
-            _type = i;
+            _type = type;
             _values = new double[Const.Frequencies.Count];
             // NaN marks a band with no limit yet, which Validate never reports as invalid.
             for (int index = 0; index < Const.Frequencies.Count; index++)
@@ -151,22 +151,22 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// Initializes a new instance of the <see cref="ToleranceObject" /> class.
         /// </summary>
-        /// <param name="i">The <see cref="ToleranceDto" />.</param>
-        /// <param name="m">The <see cref="ToleranceType" />.</param>
-        public ToleranceObject(ToleranceDto i, ToleranceType m)
+        /// <param name="dto">The <see cref="ToleranceDto" />.</param>
+        /// <param name="type">The <see cref="ToleranceType" />.</param>
+        public ToleranceObject(ToleranceDto dto, ToleranceType type)
         {
-            _type = m;
+            _type = type;
 
             // A null DTO leaves _values null, so Values and ToToleranceDto then return null and
             // the indexer and edit methods throw.
-            if (i == null)
+            if (dto == null)
             {
                 return;
             }
 
             // The DTO's array is used as is, not copied: edits through this object change it, and
             // its length need not equal Const.Frequencies.Count.
-            _values = i.Values;
+            _values = dto.Values;
         }
 
         /// <summary>
@@ -279,19 +279,19 @@ namespace TordeZo.RoomAcoustics.Core
         /// <summary>
         /// Returns the user friendly string for this tolerance type.
         /// </summary>
-        /// <param name="i">The type.</param>
+        /// <param name="type">The type.</param>
         /// <returns>The user friendly string.</returns>
-        public static string TypeToString(this ToleranceType i)
+        public static string TypeToString(this ToleranceType type)
         {
             // Returns localized resource text; values outside the enum throw.
-            switch (i)
+            switch (type)
             {
                 case ToleranceType.High:
                     return Resources.Enum_ToleranceType_High;
                 case ToleranceType.Low:
                     return Resources.Enum_ToleranceType_Low;
                 default:
-                    throw new ArgumentOutOfRangeException("type", i, null);
+                    throw new ArgumentOutOfRangeException("type", type, null);
             }
         }
     }

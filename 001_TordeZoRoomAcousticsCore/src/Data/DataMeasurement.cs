@@ -160,27 +160,27 @@ namespace TordeZo.RoomAcoustics.Core.Data
         /// Initializes a new instance of the <see cref="DataMeasurement"/>. Copies
         /// properties from given Measurement.
         /// </summary>
-        /// <param name="i">The measurement.</param>
-        public DataMeasurement(Measurement i)
+        /// <param name="measurement">The measurement.</param>
+        public DataMeasurement(Measurement measurement)
         {
-            // i and i.Block must not be null. Is1ThirdOctave is not set here and stays false;
-            // OctaveResolution carries the resolution instead.
-            Filename = i.Filename;
-            OctaveResolution = i.OctaveResolution;
-            IsRt60 = i.IsRt60;
-            Method = i.Method;
-            IsEnabled = i.IsEnabled;
-            Group = i.Block.Group;
-            Position = i.Block.Position;
-            StartTime = i.StartTime;
-            EndTime = i.EndTime;
-            DeviceSN = i.DeviceSN;
-            MicType = i.MicType;
-            MicSN = i.MicSN;
-            Range = i.Range;
-            IsEditable = i.IsEditable;
-            Data = i.Data;
-            Level = i.Level;
+            // The measurement and its Block must not be null. Is1ThirdOctave is not set here and
+            // stays false; OctaveResolution carries the resolution instead.
+            Filename = measurement.Filename;
+            OctaveResolution = measurement.OctaveResolution;
+            IsRt60 = measurement.IsRt60;
+            Method = measurement.Method;
+            IsEnabled = measurement.IsEnabled;
+            Group = measurement.Block.Group;
+            Position = measurement.Block.Position;
+            StartTime = measurement.StartTime;
+            EndTime = measurement.EndTime;
+            DeviceSN = measurement.DeviceSN;
+            MicType = measurement.MicType;
+            MicSN = measurement.MicSN;
+            Range = measurement.Range;
+            IsEditable = measurement.IsEditable;
+            Data = measurement.Data;
+            Level = measurement.Level;
         }
 
         /// <summary>
@@ -197,9 +197,9 @@ namespace TordeZo.RoomAcoustics.Core.Data
         /// <summary>
         /// Infers the level pieces.
         /// </summary>
-        /// <param name="i">The level.</param>
-        /// <param name="m">The weighting.</param>
-        public void InferLevel(Core.Level i, char m)
+        /// <param name="level">The level.</param>
+        /// <param name="weighting">The weighting.</param>
+        public void InferLevel(Core.Level level, char weighting)
         {
             // Reverberation-time results never carry a level label, so any existing one is
             // discarded.
@@ -216,16 +216,16 @@ namespace TordeZo.RoomAcoustics.Core.Data
 
             // Builds the label around the weighting character, e.g. Leq with 'A' gives "LAeq",
             // Lmin with 'C' gives "LCFmin", Lmax with 'Z' gives "LZFmax".
-            switch (i)
+            switch (level)
             {
                 case Core.Level.Leq:
-                    Level = "L" + m + "eq";
+                    Level = "L" + weighting + "eq";
                     break;
                 case Core.Level.Lmin:
-                    Level = "L" + m + "Fmin";
+                    Level = "L" + weighting + "Fmin";
                     break;
                 case Core.Level.Lmax:
-                    Level = "L" + m + "Fmax";
+                    Level = "L" + weighting + "Fmax";
                     break;
                 // Other levels leave Level null or empty.
                 default:

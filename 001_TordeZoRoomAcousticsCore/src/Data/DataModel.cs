@@ -532,19 +532,19 @@ namespace TordeZo.RoomAcoustics.Core.Data
 		/// Throws ArgumentException with a localized message when the text does not start with the
 		/// version 1 marker; the caller receives the repaired model otherwise.
 		/// </summary>
-		public static DataModel Deserialize(string i)
+		public static DataModel Deserialize(string json)
 		{
 			// The check is a plain prefix match on the raw text, so the file must begin exactly
 			// with {"Version":1, with no whitespace or other property first; indented JSON or a
 			// reordered property fails even at version 1.
-			if (!i.StartsWith("{\"Version\":" + 1.ToString() + ","))
+			if (!json.StartsWith("{\"Version\":" + 1.ToString() + ","))
 			{
 				throw new ArgumentException(Resources.Error_OpenOldVersion);
 			}
 			// Properties absent from the JSON keep their field defaults, such as null lists and
 			// dictionaries or 0 numbers; only ObjectsNumber and the RT60 method list are repaired
 			// below.
-			DataModel dataModel = JsonConvert.DeserializeObject<DataModel>(i);
+			DataModel dataModel = JsonConvert.DeserializeObject<DataModel>(json);
 			// A stored count of zero or below, including a missing value that deserializes as 0,
 			// is raised to 1.
 			if (dataModel.ObjectsNumber < 1)

@@ -44,12 +44,12 @@ namespace TordeZo.RoomAcoustics.Core.ViewModel
         /// <summary>
         /// Returns the validation errors for the specified property.
         /// </summary>
-        /// <param name="i">The name of the property.</param>
+        /// <param name="propertyName">The name of the property.</param>
         /// <returns>The validation errors for the property.</returns>
-        public IEnumerable<T> GetErrors(string i)
+        public IEnumerable<T> GetErrors(string propertyName)
         {
             // Null and the empty string read the same entry.
-            string name = i ?? string.Empty;
+            string name = propertyName ?? string.Empty;
             if (validationResults.TryGetValue(name, out List<T> errors))
             {
                 // The stored list itself is returned, not a copy.
@@ -64,50 +64,50 @@ namespace TordeZo.RoomAcoustics.Core.ViewModel
         /// Clears the errors from the specified property.
         /// </summary>
         /// <typeparam name="TProperty">The type of the property.</typeparam>
-        /// <param name="i">The lambda expression.</param>
-        public void ClearErrors<TProperty>(Expression<Func<TProperty>> i)
+        /// <param name="propertyExpression">The lambda expression.</param>
+        public void ClearErrors<TProperty>(Expression<Func<TProperty>> propertyExpression)
         {
-            string propertyName = Mvvm.PropertySupport.ExtractPropertyName(i);
+            string propertyName = Mvvm.PropertySupport.ExtractPropertyName(propertyExpression);
             ClearErrors(propertyName);
         }
 
         /// <summary>
         /// Clears the errors from the specified property.
         /// </summary>
-        /// <param name="i">The name of the property.</param>
-        public void ClearErrors(string i)
+        /// <param name="propertyName">The name of the property.</param>
+        public void ClearErrors(string propertyName)
         {
             // Ends up removing the key, raising the event only if the property had errors.
-            SetErrors(i, new List<T>());
+            SetErrors(propertyName, new List<T>());
         }
 
         /// <summary>
         /// Sets the errors from the specified property.
         /// </summary>
         /// <typeparam name="TProperty">The type of the property.</typeparam>
-        /// <param name="i">The lambda expression.</param>
-        /// <param name="m">The errors.</param>
-        public void SetErrors<TProperty>(Expression<Func<TProperty>> i, IEnumerable<T> m)
+        /// <param name="propertyExpression">The lambda expression.</param>
+        /// <param name="newValidationResults">The errors.</param>
+        public void SetErrors<TProperty>(Expression<Func<TProperty>> propertyExpression, IEnumerable<T> newValidationResults)
         {
-            string propertyName = Mvvm.PropertySupport.ExtractPropertyName(i);
-            SetErrors(propertyName, m);
+            string propertyName = Mvvm.PropertySupport.ExtractPropertyName(propertyExpression);
+            SetErrors(propertyName, newValidationResults);
         }
 
         /// <summary>
         /// Sets the errors from the specified property.
         /// </summary>
-        /// <param name="i">The name of the property.</param>
-        /// <param name="m">The errors.</param>
-        public void SetErrors(string i, IEnumerable<T> m)
+        /// <param name="propertyName">The name of the property.</param>
+        /// <param name="newValidationResults">The errors.</param>
+        public void SetErrors(string propertyName, IEnumerable<T> newValidationResults)
         {
-            string name = i ?? string.Empty;
+            string name = propertyName ?? string.Empty;
 
             // The event fires only on a change of state: the property had errors, or now gets
             // some. Clearing a property without errors raises nothing.
             bool hasRemovedAValidationRule = validationResults.ContainsKey(name);
-            // m is enumerated here and again by the List constructor, so a lazy sequence runs
-            // twice.
-            bool hasNewValidationsResults = m != null && m.Count() > 0;
+            // The errors are enumerated here and again by the List constructor, so a lazy sequence
+            // runs twice.
+            bool hasNewValidationsResults = newValidationResults != null && newValidationResults.Count() > 0;
 
             if (hasRemovedAValidationRule || hasNewValidationsResults)
             {
@@ -116,7 +116,7 @@ namespace TordeZo.RoomAcoustics.Core.ViewModel
                     // Copied, so later changes to the caller's collection do not reach the
                     // container. Replacing errors raises the event even if the new list matches
                     // the old.
-                    validationResults[name] = new List<T>(m);
+                    validationResults[name] = new List<T>(newValidationResults);
                     _raiseErrorsChanged(name);
                 }
                 else
