@@ -1286,30 +1286,30 @@ namespace TordeZo.RoomAcoustics
 
         private void AddMaterial_Click(object sender, RoutedEventArgs e)
         {
-            var nop = new SoundAbsorptionObject();
+            var material = new SoundAbsorptionObject();
 
-            if (NewEditAbsorptionCoefficient(nop, true))
-                MainViewModel.AddNewMaterial(nop);
+            if (NewEditAbsorptionCoefficient(material, true))
+                MainViewModel.AddNewMaterial(material);
         }
 
         private void RemoveMaterial_Click(object sender, RoutedEventArgs e)
         {
-            var nop = (e.Source as System.Windows.Controls.Button)?.DataContext as SoundAbsorptionObject;
-            MainViewModel.RemoveMaterial(nop);
+            var material = (e.Source as System.Windows.Controls.Button)?.DataContext as SoundAbsorptionObject;
+            MainViewModel.RemoveMaterial(material);
         }
 
         private void EditMaterial_Click(object sender, RoutedEventArgs e)
         {
-            var nop = (e.Source as System.Windows.Controls.Button)?.DataContext as SoundAbsorptionObject;
-            NewEditAbsorptionCoefficient(nop);
+            var material = (e.Source as System.Windows.Controls.Button)?.DataContext as SoundAbsorptionObject;
+            NewEditAbsorptionCoefficient(material);
         }
 
-        public bool NewEditAbsorptionCoefficient(SoundAbsorptionObject nop, bool isNew = false)
+        public bool NewEditAbsorptionCoefficient(SoundAbsorptionObject material, bool isNew = false)
         {
             var w = new AbsorptionCoefficientsWindow
             {
                 Owner = System.Windows.Window.GetWindow(this),
-                DataContext = nop,
+                DataContext = material,
                 Title = isNew ? Properties.Resources.Text_AddMaterial : Properties.Resources.Text_EditMaterial,
                 OneOctave = MainViewModel.Settings.Resolution == Resolution.OneOctave
             };
@@ -1318,7 +1318,7 @@ namespace TordeZo.RoomAcoustics
                 // Focusing OK commits the name text box before the name is checked; an empty name
                 // keeps the dialog open.
                 w.btnOk.Focus();
-                if (string.IsNullOrEmpty(nop.Name))
+                if (string.IsNullOrEmpty(material.Name))
                 {
                     TaskDialog.Show(Properties.Resources.Text_Error, Properties.Resources.Text_NameIsRequired, string.Empty, MessageBoxButton.OK, MessageBoxResult.OK, CustomDialogIcons.Stop);
                     w.nameTextBox.SelectAll();
@@ -1340,7 +1340,7 @@ namespace TordeZo.RoomAcoustics
             {
                 if (w.ShowDialog() == true)
                 {
-                    SaveMaterialInPreferences(nop, w);
+                    SaveMaterialInPreferences(material, w);
                     return true;
                 }
                 else
@@ -1348,17 +1348,17 @@ namespace TordeZo.RoomAcoustics
             }
             // An existing material is edited inside BeginEdit and EndEdit, so Cancel restores its
             // values through CancelEdit.
-            nop.BeginEdit();
+            material.BeginEdit();
 
             if (w.ShowDialog() == true)
             {
-                nop.EndEdit();
-                SaveMaterialInPreferences(nop, w);
+                material.EndEdit();
+                SaveMaterialInPreferences(material, w);
                 return true;
             }
             else
             {
-                nop.CancelEdit();
+                material.CancelEdit();
                 return false;
             }
         }
@@ -1373,25 +1373,25 @@ namespace TordeZo.RoomAcoustics
             {
                 // Search results are copied into new objects, so project materials do not share
                 // instances with the search list.
-                var nop = new SoundAbsorptionObject();
-                nop.Name = soundAbsorptionObject.Name;
-                nop.Location = soundAbsorptionObject.Location;
-                nop.Manufacturer = soundAbsorptionObject.Manufacturer;
-                nop.Description = soundAbsorptionObject.Description;
-                nop.Distance = soundAbsorptionObject.Distance;
-                nop.Thickness = soundAbsorptionObject.Thickness;
-                nop.WebAddress = soundAbsorptionObject.WebAddress;
-                nop.AlphaW = soundAbsorptionObject.AlphaW;
-                nop.Class = soundAbsorptionObject.Class;
-                nop.Nrc = soundAbsorptionObject.Nrc;
-                nop.Saa = soundAbsorptionObject.Saa;
-                soundAbsorptionObject.CopyValuesTo(nop, MainViewModel.Settings.Resolution);
+                var material = new SoundAbsorptionObject();
+                material.Name = soundAbsorptionObject.Name;
+                material.Location = soundAbsorptionObject.Location;
+                material.Manufacturer = soundAbsorptionObject.Manufacturer;
+                material.Description = soundAbsorptionObject.Description;
+                material.Distance = soundAbsorptionObject.Distance;
+                material.Thickness = soundAbsorptionObject.Thickness;
+                material.WebAddress = soundAbsorptionObject.WebAddress;
+                material.AlphaW = soundAbsorptionObject.AlphaW;
+                material.Class = soundAbsorptionObject.Class;
+                material.Nrc = soundAbsorptionObject.Nrc;
+                material.Saa = soundAbsorptionObject.Saa;
+                soundAbsorptionObject.CopyValuesTo(material, MainViewModel.Settings.Resolution);
 
-                MainViewModel.AddNewMaterial(nop);
+                MainViewModel.AddNewMaterial(material);
             }
         }
 
-        private void SaveMaterialInPreferences(SoundAbsorptionObject nop, AbsorptionCoefficientsWindow w)
+        private void SaveMaterialInPreferences(SoundAbsorptionObject material, AbsorptionCoefficientsWindow w)
         {
             // Nothing is stored unless the dialog's save-in-preferences option was chosen.
             if (!w.SaveInPreferences) return;
@@ -1408,31 +1408,31 @@ namespace TordeZo.RoomAcoustics
 
             // A material is matched by exact, case-sensitive name. A match is overwritten with the
             // dialog's values; otherwise a new entry is added.
-            var existing = list.FirstOrDefault(x => x.Name == nop.Name);
+            var existing = list.FirstOrDefault(x => x.Name == material.Name);
             if (existing == null)
             {
                 existing = new SoundAbsorptionObject();
-                existing.Name = nop.Name;
+                existing.Name = material.Name;
                 list.Add(existing);
             }
-            existing.Location = nop.Location;
-            existing.Manufacturer = nop.Manufacturer;
-            existing.Description = nop.Description;
-            existing.Distance = nop.Distance;
-            existing.Thickness = nop.Thickness;
-            existing.WebAddress = nop.WebAddress;
-            existing.AlphaW = nop.AlphaW;
-            existing.Class = nop.Class;
-            existing.Nrc = nop.Nrc;
-            existing.Saa = nop.Saa;
+            existing.Location = material.Location;
+            existing.Manufacturer = material.Manufacturer;
+            existing.Description = material.Description;
+            existing.Distance = material.Distance;
+            existing.Thickness = material.Thickness;
+            existing.WebAddress = material.WebAddress;
+            existing.AlphaW = material.AlphaW;
+            existing.Class = material.Class;
+            existing.Nrc = material.Nrc;
+            existing.Saa = material.Saa;
             if (MainViewModel.Settings.Resolution == Resolution.OneOctave)
             {
                 for (int i = 0; i < 8; ++i)
                 {
                     // In octave mode each octave i takes the middle one of its three third-octave
-                    // bands, which start at index 9. For example, i = 0 reads nop[10] and i = 7
-                    // reads nop[31].
-                    existing[i] = nop[9 + 3 * i + 1];
+                    // bands, which start at index 9. For example, i = 0 reads material[10] and i = 7
+                    // reads material[31].
+                    existing[i] = material[9 + 3 * i + 1];
                 }
             }
             else
@@ -1441,7 +1441,7 @@ namespace TordeZo.RoomAcoustics
                 // the 8 octaves above.
                 for (int i = 9; i <= 32; ++i)
                 {
-                    existing[i] = nop[i];
+                    existing[i] = material[i];
                 }
             }
 

@@ -24,7 +24,7 @@ namespace TordeZo.RoomAcoustics
         /// Static so the start-up check runs once per process, even when a new MainWindow is
         /// created; a manual check also sets it.
         /// </summary>
-        private static bool _alreadyChechedSoftware;
+        private static bool _alreadyCheckedSoftware;
 
         /// <summary>
         /// BindWindowCommands must run after InitializeComponent, since MainView is created there.
@@ -98,14 +98,14 @@ namespace TordeZo.RoomAcoustics
             {
                 // The flag is checked first, so turning the option off skips the network call
                 // entirely.
-                if (Settings.Default.StartUpCheck && !_alreadyChechedSoftware)
+                if (Settings.Default.StartUpCheck && !_alreadyCheckedSoftware)
                 {
                     var webFile = await WebContentFacade.CheckForUpdates();
                     // Compared with true, so a null result counts as "no new version".
                     if (webFile.NewVersionAvailable==true)
                     {
                         var updater = new UpdaterWindow { Owner = this };
-                        // Returning here leaves _alreadyChechedSoftware unset, so a later load of
+                        // Returning here leaves _alreadyCheckedSoftware unset, so a later load of
                         // a window would check again.
                         if (!(updater.DataContext is UpdaterDataContext dataContext)) return;
                         // These settings put the updater dialog straight into its checked state
@@ -122,7 +122,7 @@ namespace TordeZo.RoomAcoustics
                         Settings.Default.Save();
                     }
                     // Set only when the check completes; on an exception the flag stays false.
-                    _alreadyChechedSoftware = true;
+                    _alreadyCheckedSoftware = true;
                 }
             }
             catch (Exception)
@@ -149,7 +149,7 @@ namespace TordeZo.RoomAcoustics
                 Settings.Default.Save();
                 // A manual check in this session stops the start-up check from running again when
                 // a later window loads.
-                _alreadyChechedSoftware = true;
+                _alreadyCheckedSoftware = true;
         }
 
         /// <summary>

@@ -509,10 +509,10 @@ namespace TordeZo.RoomAcoustics.Behaviours
             return;
          // PART_Watermark is looked up in the DatePickerTextBox template, so this only works after
          // Loaded once the template is applied.
-         var waterMarkContet = dateTextBox.Template.FindName("PART_Watermark", (System.Windows.FrameworkElement)dateTextBox) as System.Windows.Controls.ContentControl;
-         if (waterMarkContet == null)
+         var watermarkContent = dateTextBox.Template.FindName("PART_Watermark", dateTextBox) as System.Windows.Controls.ContentControl;
+         if (watermarkContent == null)
             return;
-         waterMarkContet.Content = Watermark;
+         watermarkContent.Content = Watermark;
       }
 
       private static T GetFirstChildOfType<T>(System.Windows.DependencyObject dependencyObject) where T : System.Windows.DependencyObject

@@ -456,9 +456,9 @@ namespace TordeZo.RoomAcoustics.Reporting
             _currentYPosition += 15;
 
             var octaveBandsCells = new List<GridCell>();
-            const double coulmnWidth = 40;
+            const double columnWidth = 40;
             var headerF = CreateGridCellFromValues(CreateGridRunList(Resources.Report_FrequencyF + " (Hz)"),
-                coulmnWidth);
+                columnWidth);
             headerF.HorizontalAlignment = TextAlignment.Center;
             headerF.HasBorder = true;
             octaveBandsCells.Add(headerF);
@@ -474,7 +474,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     resultValues.AddRange(CreateGridRunList(((Measurement)dataContext.Results[i]).Name));
                     resultValues.Add(new GridRun {Value = @":" + ((Measurement)dataContext.Results[i]).Unit});
 
-                    var header = CreateGridCellFromValues(resultValues, coulmnWidth);
+                    var header = CreateGridCellFromValues(resultValues, columnWidth);
                     header.HorizontalAlignment = TextAlignment.Center;
                     header.HasBorder = true;
                     octaveBandsCells.Add(header);
@@ -496,7 +496,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                 var octaveBandCells = new List<GridCell>
                 {
                     new GridCell(string.Format(@"{0}", item.Frequency))
-                        {Width = coulmnWidth, HorizontalAlignment = TextAlignment.Center}
+                        {Width = columnWidth, HorizontalAlignment = TextAlignment.Center}
                 };
 
                 if (dataContext.Results[0] != null)
@@ -505,7 +505,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         FormatDouble(item.Value, ((Measurement)dataContext.Results[0]).Unit);
                     octaveBandCells.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -517,7 +517,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         FormatDouble(item.SecondValue, ((Measurement)dataContext.Results[1]).Unit);
                     octaveBandCells.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -529,7 +529,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         FormatDouble(item.ThirdValue, ((Measurement)dataContext.Results[2]).Unit);
                     octaveBandCells.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -541,7 +541,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         FormatDouble(item.FourthValue, ((Measurement)dataContext.Results[3]).Unit);
                     octaveBandCells.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -577,7 +577,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                 var extendedDataRow = new List<GridCell>
                 {
                     new GridCell(string.Format(headerExtendedData, extendedDataTable))
-                        {Width = coulmnWidth, HorizontalAlignment = TextAlignment.Center}
+                        {Width = columnWidth, HorizontalAlignment = TextAlignment.Center}
                 };
 
                 if (dataContext.Results[0] != null)
@@ -588,7 +588,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         dataContext.ExtendedDataTable.Count >= 3 ? dataContext.ExtendedDataTable[2].Value : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -602,7 +602,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         dataContext.ExtendedDataTable.Count >= 3 ? dataContext.ExtendedDataTable[2].SecondValue : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -616,7 +616,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                         dataContext.ExtendedDataTable.Count >= 3 ? dataContext.ExtendedDataTable[2].ThirdValue : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -632,7 +632,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                             : string.Empty);
                     extendedDataRow.Add(new GridCell(formattedValue)
                     {
-                        Width = coulmnWidth,
+                        Width = columnWidth,
                         HorizontalAlignment = TextAlignment.Right,
                         Padding = valueThickness
                     });
@@ -647,12 +647,12 @@ namespace TordeZo.RoomAcoustics.Reporting
 
             if (dataContext.SingleValues.Count != 0)
             {
-                const int singleValuesCoulmnWidth = 40;
+                const int singleValuesColumnWidth = 40;
                 var headerSingleValues =
                     new GridCell(
                         MeasurementFunctions.ToSingleValueHeader(dataContext.MeasurementFunction))
                     {
-                        Width = singleValuesCoulmnWidth * singleValuesColumns,
+                        Width = singleValuesColumnWidth * singleValuesColumns,
                         HorizontalAlignment = TextAlignment.Center
                     };
 
@@ -670,7 +670,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                     {
                         new GridCell(string.Format(@"{0} - {1}", item.FromFrequency, item.ToFrequency))
                         {
-                            Width = singleValuesCoulmnWidth,
+                            Width = singleValuesColumnWidth,
                             HorizontalAlignment = TextAlignment.Center
                         }
                     };
@@ -681,7 +681,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                             FormatDouble(item.Value, ((Measurement)dataContext.Results[0]).Unit);
                         singleValuesRow.Add(new GridCell(string.Format(@" {0}", formattedValue))
                         {
-                            Width = singleValuesCoulmnWidth,
+                            Width = singleValuesColumnWidth,
                             HorizontalAlignment = TextAlignment.Right,
                             Padding = valueThickness
                         });
@@ -693,7 +693,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                             FormatDouble(item.SecondValue, ((Measurement)dataContext.Results[1]).Unit);
                         singleValuesRow.Add(new GridCell(string.Format(@" {0}", formattedValue))
                         {
-                            Width = singleValuesCoulmnWidth,
+                            Width = singleValuesColumnWidth,
                             HorizontalAlignment = TextAlignment.Right,
                             Padding = valueThickness
                         });
@@ -705,7 +705,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                             FormatDouble(item.ThirdValue, ((Measurement)dataContext.Results[2]).Unit);
                         singleValuesRow.Add(new GridCell(string.Format(@" {0}", formattedValue))
                         {
-                            Width = singleValuesCoulmnWidth,
+                            Width = singleValuesColumnWidth,
                             HorizontalAlignment = TextAlignment.Right,
                             Padding = valueThickness
                         });
@@ -717,7 +717,7 @@ namespace TordeZo.RoomAcoustics.Reporting
                             FormatDouble(item.FourthValue, ((Measurement)dataContext.Results[3]).Unit);
                         singleValuesRow.Add(new GridCell(string.Format(@" {0}", formattedValue))
                         {
-                            Width = singleValuesCoulmnWidth,
+                            Width = singleValuesColumnWidth,
                             HorizontalAlignment = TextAlignment.Right,
                             Padding = valueThickness
                         });

@@ -131,12 +131,12 @@ namespace TordeZo.RoomAcoustics.UI
                     var closingBracketIndex = rawText.IndexOf('}', textPosition);
                     if (closingBracketIndex != -1)
                     {
-                        var supercriptText = rawText.Substring(textPosition + 2, closingBracketIndex - textPosition - 2);
+                        var superscriptText = rawText.Substring(textPosition + 2, closingBracketIndex - textPosition - 2);
                         textPosition = closingBracketIndex + 1;
 
                         inlines.Add(new Run
                         {
-                            Text = supercriptText,
+                            Text = superscriptText,
                             BaselineAlignment = BaselineAlignment.Superscript,
                             FontSize = subOrSuperFontSize
                         });
@@ -149,12 +149,12 @@ namespace TordeZo.RoomAcoustics.UI
                     var closingBracketIndex = rawText.IndexOf('}', textPosition);
                     if (closingBracketIndex != -1)
                     {
-                        var supercriptText = rawText.Substring(textPosition + 2, closingBracketIndex - textPosition - 2);
+                        var superscriptText = rawText.Substring(textPosition + 2, closingBracketIndex - textPosition - 2);
                         textPosition = closingBracketIndex + 1;
 
                         inlines.Add(new Run
                         {
-                            Text = supercriptText,
+                            Text = superscriptText,
                             BaselineAlignment = BaselineAlignment.Subscript,
                             FontSize = subOrSuperFontSize
                         });

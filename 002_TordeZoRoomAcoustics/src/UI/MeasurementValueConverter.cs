@@ -26,21 +26,21 @@ namespace TordeZo.RoomAcoustics.UI
                 var index = (int)((double)values[0]);
                 // Wrong types or an out-of-range index throw here or below, and the catch turns
                 // them into DoNothing.
-                var valor = (double)values[1];
-                var medicao = values[2] as Measurement;
+                var bandValue = (double)values[1];
+                var measurement = values[2] as Measurement;
 
-                if(medicao!=null)
+                if(measurement!=null)
                 {
-                    var val = valor.ToNtiString(medicao.Unit);
+                    var val = bandValue.ToNtiString(measurement.Unit);
                     // The data length picks the frequency list: a length equal to the full band
                     // count uses Const.Frequencies, and any other length uses octave frequencies.
-                    var frequencies = medicao.Data.Length == Const.Frequencies.Count ? Const.Frequencies : Const.OctaveFrequencies;
+                    var frequencies = measurement.Data.Length == Const.Frequencies.Count ? Const.Frequencies : Const.OctaveFrequencies;
                     
-                    return string.Format("{0} Hz: {1} {2}", frequencies[index], val, medicao.Unit);
+                    return string.Format("{0} Hz: {1} {2}", frequencies[index], val, measurement.Unit);
                 }
                 // Without a Measurement the value is shown in dB to one decimal, always using the
                 // full band list.
-                var value=double.IsNaN(valor) ? "NaN" : valor.Round(1).ToString("0.#");                
+                var value=double.IsNaN(bandValue) ? "NaN" : bandValue.Round(1).ToString("0.#");                
                 return $"{Const.Frequencies[index]} Hz: {value} dB";                
             }
             catch (Exception)
